@@ -1,0 +1,4 @@
+namespace GooglePlayGames.BasicApi
+{
+    public delegate byte[] BufferEncrypter(bool encrypt, byte[] data);
+}

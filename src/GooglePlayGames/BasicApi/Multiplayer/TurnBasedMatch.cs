@@ -1,0 +1,7 @@
+using GooglePlayGames.BasicApi.Multiplayer;
+
+namespace GooglePlayGames.BasicApi.Multiplayer
+{
+    public delegate void MatchDelegate(TurnBasedMatch match,
+                                       bool shouldAutoLaunch);
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public enum SFXID
+{
+	SfxCamoPoof,
+	SfxUnwrapPoof,
+	SfxClickImproper,
+	SfxClickProper,
+	SfxGoldenClickProper,
+	SfxClickMiss,
+	SfxConsumeImproper,
+	SfxConsumeProper,
+	Size
+}

@@ -1,0 +1,49 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[Collection("engine")]
+public class SaveTests
+{
+	static DataManager NewDataManager(string folder)
+	{
+		Engine.Reset(1);
+		Engine.DataPath = folder;
+		DataManager data = new GameObject("DataManager").AddComponent<DataManager>();
+		data.Initialize();
+		return data;
+	}
+
+	[Fact]
+	public void SavedValuesAreLoadedBackAndAMissingFileKeepsTheDefaults()
+	{
+		string folder = Directory.CreateTempSubdirectory().FullName;
+		DataManager data = NewDataManager(folder);
+		data.Load();
+		Assert.Equal(1, data.PlayerLevel);
+		Assert.True(data.IsTutorialEnabled);
+
+		data.PlayerLevel = 7;
+		data.IsBGMMuted = true;
+		data.EnemiesKilled[2] = 12;
+		data.PatientName = "Ann Example";
+		data.Save();
+		Assert.True(File.Exists(Path.Combine(folder, "SavedData", "SaveData.bin")));
+
+		DataManager loaded = NewDataManager(folder);
+		loaded.Load();
+		Assert.Equal(7, loaded.PlayerLevel);
+		Assert.True(loaded.IsBGMMuted);
+		Assert.Equal(12, loaded.EnemiesKilled[2]);
+		Assert.Equal("Ann Example", loaded.PatientName);
+	}
+
+	[Fact]
+	public void EncryptedSaveDataDecryptsToTheInput()
+	{
+		byte[] input = System.Text.Encoding.UTF8.GetBytes("level 7, tutorial off");
+		byte[] encrypted = EncryptionLib.EncryptSaveData(input);
+		Assert.NotEqual(input, encrypted);
+		Assert.Equal(input, EncryptionLib.DecryptSaveData(encrypted));
+	}
+}

@@ -106,7 +106,7 @@ public class GameSoundManager
         return null;
     }
 
-    public InGameSoundObject PlaySoundOnce(GameSoundName soundName, float timeToStart)
+    public InGameSoundObject PlaySoundOnce(GameSoundName soundName, float timeToStart = 0f)
     {
         SoundFile soundToPlay = SoundNameToSoundID(soundName);
         if (soundToPlay.SoundType != (int)SoundBase.SoundType.BGM)
@@ -117,7 +117,7 @@ public class GameSoundManager
         return null;
     }
 
-    public GameObject PlayBGM(GameSoundName soundName, float timeToStart, bool isLooping)
+    public GameObject PlayBGM(GameSoundName soundName, float timeToStart = 0f, bool isLooping = true)
     {
         // On the first play both fields get the same name, so the repeat test below does not block
         // it.

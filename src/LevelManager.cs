@@ -1661,6 +1661,8 @@ private int GetExperienceNeeded(int level)
         }
     }
 
+    public void SelectMap(BODY chose) { SelectMap((int)chose); }
+
     //another getter function that returns the last body part chosen
     public BODY BodyPartChosen
     {

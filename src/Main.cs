@@ -1,5 +1,4 @@
 using UnityEngine;
-using Kakera;
 
 /// <summary>
 /// Boot object: creates every manager on the first frame, waits until the required ones exist, then

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Kakera;
 
 /// <summary>
 /// Plays a looping sprite animation for a fixed time while preloading menu and body-part prefabs,

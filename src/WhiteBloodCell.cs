@@ -1,5 +1,12 @@
 public class WhiteBloodCell
 {
+    /// <summary>
+    /// Array indices used by LevelManager for its per-body-part, per-cell and per-pathogen counters.
+    /// </summary>
+    public enum WBC_INDEX_TARGET { HEAD, TORSO, ARMS, LEGS }
+    public enum WBC_INDEX_SUMMONED { NEUTRO, LYMPHO, BASO, EOS, MONO }
+    public enum WBC_INDEX_ENEMY_DEFEATED { BACTERIA, INVASION, ALLERGEN, PARASITE, HIDDEN_VIRUS }
+
     private int m_capacity;
     private string m_name = string.Empty;
 

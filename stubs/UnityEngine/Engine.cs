@@ -164,6 +164,27 @@ namespace UnityEngine
 			DestroyPending();
 		}
 
+		/// <summary>What an object shows: its sprite, text, colour alpha, animator state, animation and sounds playing.</summary>
+		public static string Describe(GameObject go)
+		{
+			List<string> shown = new List<string>();
+			foreach (Component c in go.m_components)
+			{
+				SpriteRenderer sr = c as SpriteRenderer;
+				if (sr != null && sr.enabled)
+					shown.Add("sprite=" + (sr.sprite == null ? "none" : sr.sprite.name) + (sr.color.a < 1 ? " alpha=" + sr.color.a.ToString("0.##") : ""));
+				if (c is TextMesh)
+					shown.Add("text=\"" + ((TextMesh)c).text + "\"");
+				if (c is Animator && ((Animator)c).m_states.Count > 0)
+					shown.Add("state=\"" + ((Animator)c).GetCurrentAnimatorStateInfo(0).m_name + "\"");
+				if (c is Animation && ((Animation)c).isPlaying)
+					shown.Add("playing=" + ((Animation)c).PlayingClip);
+				if (c is AudioSource && ((AudioSource)c).isPlaying)
+					shown.Add("sound=" + ((AudioSource)c).clip.name + " volume=" + ((AudioSource)c).volume.ToString("0.##"));
+			}
+			return string.Join(" ", shown);
+		}
+
 		/// <summary>A message to every script on the object, as the engine sends contacts.</summary>
 		internal static void SendMessage(GameObject go, string message, object argument)
 		{

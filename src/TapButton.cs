@@ -1,0 +1,38 @@
+using UnityEngine;
+
+/// <summary>
+/// A button whose hit area is the Collider2D on the same object; taps register only while that
+/// collider is enabled. Besides the start delegate it can hand the tap's world position to a
+/// parameter delegate (the spawn points use this).
+/// </summary>
+public class TapButton : Button
+{
+    public delegate void ParamDelegate(Vector2 worldPosition);
+
+    private ParamDelegate m_paramDelegate = null;
+    private Collider2D m_collider = null;
+
+    public void SetParamDelegate(ParamDelegate onTouchDown)
+    {
+        m_paramDelegate = onTouchDown;
+    }
+
+    protected override bool _HitTest(Vector2 worldPosition)
+    {
+        if (m_collider == null)
+        {
+            m_collider = GetComponent<Collider2D>();
+        }
+        return m_collider != null && m_collider.enabled && m_collider.OverlapPoint(worldPosition);
+    }
+
+    protected override void _OnTap(Vector2 worldPosition)
+    {
+        base._OnTap(worldPosition);
+
+        if (m_paramDelegate != null)
+        {
+            m_paramDelegate(worldPosition);
+        }
+    }
+}

@@ -1,0 +1,43 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+/// <summary>Boots the game as the host does, on a data folder of its own, and keeps what it prints.</summary>
+public class GameRun
+{
+	readonly List<string> m_output = new List<string>();
+	readonly GameHost m_host;
+
+	public string DataFolder { get; }
+
+	public GameRun(string dataFolder = null)
+	{
+		DataFolder = dataFolder ?? Directory.CreateTempSubdirectory().FullName;
+		m_host = new GameHost(DataFolder, 1280, 720, 1, m_output.Add);
+		m_host.Boot();
+	}
+
+	/// <summary>Runs script lines and gives what they printed.</summary>
+	public string Run(params string[] lines)
+	{
+		int from = m_output.Count;
+		foreach (string line in lines)
+			m_host.Run(line);
+		return string.Join("\n", m_output.Skip(from));
+	}
+
+	/// <summary>The `screen` listing.</summary>
+	public string Screen()
+	{
+		return Run("screen");
+	}
+
+	public string Output { get { return string.Join("\n", m_output); } }
+
+	public bool Quit { get { return m_host.Quit; } }
+
+	public void Shutdown()
+	{
+		m_host.Shutdown();
+	}
+}

@@ -1470,6 +1470,7 @@ public class TitleScene : Scene
         m_headerRenderer.sprite = m_tutorialHeaderSprite[m_currPage];
         m_textRenderer.sprite = m_tutorialTextSprite[m_currPage];
         m_pictureRenderer.sprite = m_tutorialPictureSprite[m_currPage];
+        _HideShowPrevNextButtons();
     }
 
     private void _MoveNextPage()

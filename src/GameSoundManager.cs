@@ -42,7 +42,7 @@ public class GameSoundManager
     /// True until the first BGM starts and again after StopBGM; it makes the next PlayBGM always
     /// start music even if the name equals the last one.
     /// </summary>
-    private bool m_firstBGMPlay;
+    private bool m_firstBGMPlay = true;
     private GameSoundName m_prevBGM;
     private GameSoundName m_curBGM;
 

@@ -4380,7 +4380,7 @@ public class LevelSelectScene : Scene
                 }
 
                 // Player will be force to skip to reveal WBC Bestiary when dismissing bestiary arrow 1
-                if (m_tutorialManager.IsEnabled && (int)m_tutorialManager.currentState < (int)TutorialManager.TUTORIAL_STATE.TUTORIAL_6
+                if (m_tutorialManager.IsEnabled && (int)m_tutorialManager.currentState <= (int)TutorialManager.TUTORIAL_STATE.TUTORIAL_6
                     && !m_tutorialManager.IsTutorialDone)
                 {
                     m_tutorialManager.HideScreen();

@@ -22,12 +22,12 @@ namespace GooglePlayGames
         }
 
         /// <summary>
-        /// Makes Play Games the active Social platform. The platform (and its client) is made once
-        /// and kept, so later calls keep the sign-in and the progress.
+        /// Makes Play Games the active Social platform. The platform (and its client) is made once a
+        /// run of the engine and kept, so later calls keep the sign-in and the progress.
         /// </summary>
         public static PlayGamesPlatform Activate()
         {
-            if (s_instance == null)
+            if (s_instance == null || Social.Active != s_instance)
             {
                 s_instance = new PlayGamesPlatform(PlayGamesClientFactory.GetPlatformPlayGamesClient());
             }

@@ -51,6 +51,7 @@ namespace UnityEngine
 			Input.Reset();
 			Contacts.Reset();
 			Resources.ClearCache();
+			Social.Active = null;
 		}
 
 		internal static void Register(GameObject go)

@@ -73,6 +73,11 @@ namespace UnityEngine
 
 		internal static void ScheduleDestroy(Object obj)
 		{
+			if (obj is Transform)
+			{
+				Print("Error: Can't destroy Transform component of '" + obj.name + "'. Destroy the game object instead.");
+				return;
+			}
 			if (!ReferenceEquals(obj, null) && !obj.m_destroyed && !s_toDestroy.Contains(obj))
 				s_toDestroy.Add(obj);
 		}

@@ -12,6 +12,7 @@ public class GameRun
 
 	public GameRun(string dataFolder = null)
 	{
+		EndScenes();
 		DataFolder = dataFolder ?? Directory.CreateTempSubdirectory().FullName;
 		m_host = new GameHost(DataFolder, 1280, 720, 1, m_output.Add);
 		m_host.Boot();
@@ -38,6 +39,18 @@ public class GameRun
 
 	public void Shutdown()
 	{
+		EndScenes();
 		m_host.Shutdown();
+	}
+
+	/// <summary>
+	/// The game keeps its SceneManager in a static that only a new process clears, and a new one
+	/// disposes the old, which puts the old scene's parent back on screen (its view, its buttons).
+	/// A run in the same process lets the previous run's scenes go first, while that run's Main is
+	/// still alive, so nothing of them lands in the new run.
+	/// </summary>
+	static void EndScenes()
+	{
+		SceneManager.DestroyInstance();
 	}
 }

@@ -374,6 +374,28 @@ public class RoundTests
 		Assert.Contains("level 2", shared);
 	}
 
+	// Job 11: a cured patient reaches the first-aid counter; the achievement is unlocked through the
+	// Play Games stand-in and the title's achievement button lists it. The result screen shows the
+	// banner, putting it away hides it.
+	[Fact]
+	public void CuringAPatientUnlocksAnAchievementThatTheTitleListsAndTheResultShowsTheBanner()
+	{
+		GameRun run = Boot(1, HEAD);
+		Fight(run, "head");
+		PlaceCell(run, 1, 1);
+		string screen = run.Run("wait 1.5", "screen");
+		Vector2 cell = Position(screen, "NEUTRO"), v1 = Position(screen, "V1");
+		Assert.DoesNotContain("unlocked: ACHIEVEMENT_ID_FIRST_AID", run.Output);
+		DragSelectedCell(run, v1.x - cell.x, v1.y - cell.y);
+		Assert.True(WaitForLevelSelect(run, 30), "the round did not end");
+		Assert.Contains("[PlayGames] Achievement unlocked: ACHIEVEMENT_ID_FIRST_AID", run.Output);
+		Assert.EndsWith("[AdMob] Banner shown", run.Output.Split('\n').Last(l => l.StartsWith("[AdMob] Banner s") || l.StartsWith("[AdMob] Banner h")));
+
+		Assert.Contains("[AdMob] Banner hidden", run.Run("press 640 60", "release", "wait 1"));
+		string listed = run.Run("key Escape", "wait 3", "tap Buttons/AchievementButton", "wait 1");
+		Assert.Contains("ACHIEVEMENT_ID_FIRST_AID: unlocked", listed);
+	}
+
 	// Job 8: with too little ATP left and no cell able to reach a pathogen (on the torso, each side
 	// is its own), the round is lost.
 	[Fact]

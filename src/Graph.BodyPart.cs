@@ -96,17 +96,8 @@ public partial class Graph
             new uint[] { 0, 0, 0, 0, 1, 0 },   // 5
         };
 
-        // Right arm: the mirror of the left arm.
-        m_adjMatRArm = new uint[][]
-        {
-            //           0  1  2  3  4  5
-            new uint[] { 0, 1, 1, 0, 0, 0 },   // 0
-            new uint[] { 1, 0, 0, 1, 0, 0 },   // 1
-            new uint[] { 1, 0, 0, 1, 0, 0 },   // 2
-            new uint[] { 0, 1, 1, 0, 1, 0 },   // 3
-            new uint[] { 0, 0, 0, 1, 0, 1 },   // 4
-            new uint[] { 0, 0, 0, 0, 1, 0 },   // 5
-        };
+        // Right arm: the mirror of the left arm, so the same edges.
+        m_adjMatRArm = m_adjMatLArm;
 
         // Left leg: a loop 0-1-3-2 at the hip, 3-4-5 down to the ankle, which branches to the toes 6
         // and the heel 7.
@@ -123,19 +114,8 @@ public partial class Graph
             new uint[] { 0, 0, 0, 0, 0, 1, 0, 0 },   // 7
         };
 
-        // Right leg: the mirror of the left leg.
-        m_adjMatRLeg = new uint[][]
-        {
-            //           0  1  2  3  4  5  6  7
-            new uint[] { 0, 1, 1, 0, 0, 0, 0, 0 },   // 0
-            new uint[] { 1, 0, 0, 1, 0, 0, 0, 0 },   // 1
-            new uint[] { 1, 0, 0, 1, 0, 0, 0, 0 },   // 2
-            new uint[] { 0, 1, 1, 0, 1, 0, 0, 0 },   // 3
-            new uint[] { 0, 0, 0, 1, 0, 1, 0, 0 },   // 4
-            new uint[] { 0, 0, 0, 0, 1, 0, 1, 1 },   // 5
-            new uint[] { 0, 0, 0, 0, 0, 1, 0, 0 },   // 6
-            new uint[] { 0, 0, 0, 0, 0, 1, 0, 0 },   // 7
-        };
+        // Right leg: the mirror of the left leg, so the same edges.
+        m_adjMatRLeg = m_adjMatLLeg;
     }
 
     private void _InitializeCycles()
@@ -151,14 +131,12 @@ public partial class Graph
         m_lArmCycles = new List<int[]>();
         m_lArmCycles.Add(new int[] { 0, 1, 3, 2 });
 
-        m_rArmCycles = new List<int[]>();
-        m_rArmCycles.Add(new int[] { 0, 1, 3, 2 });
+        m_rArmCycles = m_lArmCycles;
 
         m_lLegCycles = new List<int[]>();
         m_lLegCycles.Add(new int[] { 0, 1, 3, 2 });
 
-        m_rLegCycles = new List<int[]>();
-        m_rLegCycles.Add(new int[] { 0, 1, 3, 2 });
+        m_rLegCycles = m_lLegCycles;
     }
 
     /// <summary>

@@ -1,6 +1,8 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using UnityEngine;
 
 /// <summary>Boots the game as the host does, on a data folder of its own, and keeps what it prints.</summary>
 public class GameRun
@@ -41,6 +43,27 @@ public class GameRun
 	{
 		EndScenes();
 		m_host.Shutdown();
+	}
+
+	/// <summary>A new data folder with a save written by the game's own DataManager, as earlier play leaves it.</summary>
+	public static string WriteSave(Action<DataManager> change)
+	{
+		string folder = Directory.CreateTempSubdirectory().FullName;
+		DataManager data = ReadSave(folder);
+		change(data);
+		data.Save();
+		return folder;
+	}
+
+	/// <summary>The save in that folder as the game's DataManager reads it at a start (its defaults without one).</summary>
+	public static DataManager ReadSave(string folder)
+	{
+		Engine.Reset(1);
+		Engine.DataPath = folder;
+		DataManager data = new GameObject("DataManager").AddComponent<DataManager>();
+		data.Initialize();
+		data.Load();
+		return data;
 	}
 
 	/// <summary>

@@ -28,16 +28,12 @@ public class LevelSelectTests
 	/// <summary>A data folder holding a save written by the game's DataManager with the tutorial over.</summary>
 	static GameRun Boot(int level = 1, int experience = 0)
 	{
-		string folder = Directory.CreateTempSubdirectory().FullName;
-		Engine.Reset(1);
-		Engine.DataPath = folder;
-		DataManager data = new GameObject("DataManager").AddComponent<DataManager>();
-		data.Initialize();
-		data.IsTutorialEnabled = false;
-		data.PlayerLevel = level;
-		data.PlayerExperience = experience;
-		data.Save();
-		return new GameRun(folder);
+		return new GameRun(GameRun.WriteSave(data =>
+		{
+			data.IsTutorialEnabled = false;
+			data.PlayerLevel = level;
+			data.PlayerExperience = experience;
+		}));
 	}
 
 	/// <summary>From the title into the level select, until the patient has beamed down.</summary>

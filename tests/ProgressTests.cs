@@ -66,23 +66,20 @@ public class ProgressTests
 	public void LevelExperienceAndStatisticsOfASaveAreReadAtStart()
 	{
 		// A save as a game played for a while leaves it, written by the game's DataManager.
-		string folder = Directory.CreateTempSubdirectory().FullName;
-		Engine.Reset(1);
-		Engine.DataPath = folder;
-		DataManager saved = new GameObject("DataManager").AddComponent<DataManager>();
-		saved.Initialize();
-		saved.IsTutorialEnabled = false;
-		saved.PlayerLevel = 5;
-		saved.PlayerExperience = 40;
-		saved.PatientLevel = 5;
-		saved.EnemiesKilled = new[] { 11, 12, 13, 14, 15 };
-		saved.TotalEnemiesKilled = 65;
-		saved.PatientKills = 2;
-		saved.BodyFailed = new[] { 1, 0, 3, 0 };
-		saved.IsPatientChosen = true;
-		saved.BodyStatus = new[] { 10f, 4f, 10f, 10f, 1.5f, 10f };
-		saved.PatientName = "ABC-12345";
-		saved.Save();
+		string folder = GameRun.WriteSave(saved =>
+		{
+			saved.IsTutorialEnabled = false;
+			saved.PlayerLevel = 5;
+			saved.PlayerExperience = 40;
+			saved.PatientLevel = 5;
+			saved.EnemiesKilled = new[] { 11, 12, 13, 14, 15 };
+			saved.TotalEnemiesKilled = 65;
+			saved.PatientKills = 2;
+			saved.BodyFailed = new[] { 1, 0, 3, 0 };
+			saved.IsPatientChosen = true;
+			saved.BodyStatus = new[] { 10f, 4f, 10f, 10f, 1.5f, 10f };
+			saved.PatientName = "ABC-12345";
+		});
 
 		GameRun run = new GameRun(folder);
 		run.Run("wait 3");

@@ -31,24 +31,19 @@ public class RoundTests
 	/// </summary>
 	static GameRun Boot(int level, params int[] infected)
 	{
-		string folder = Directory.CreateTempSubdirectory().FullName;
-		Engine.Reset(1);
-		Engine.DataPath = folder;
-		DataManager data = new GameObject("DataManager").AddComponent<DataManager>();
-		data.Initialize();
-		data.Load();
-		data.IsTutorialEnabled = false;
-		data.PlayerLevel = level;
-		data.IsPatientChosen = true;
-		data.PatientLevel = level;
-		data.PatientName = "RTS-0000";
-		data.InfectionRate = Mathf.Clamp((float)Math.Ceiling(level / 3.0) * 0.5f, 0.5f, 3f);
 		float[] status = { 10f, 10f, 10f, 10f, 10f, 10f };
 		foreach (int part in infected)
 			status[part] = 3f;
-		data.BodyStatus = status;
-		data.Save();
-		return new GameRun(folder);
+		return new GameRun(GameRun.WriteSave(data =>
+		{
+			data.IsTutorialEnabled = false;
+			data.PlayerLevel = level;
+			data.IsPatientChosen = true;
+			data.PatientLevel = level;
+			data.PatientName = "RTS-0000";
+			data.InfectionRate = Mathf.Clamp((float)Math.Ceiling(level / 3.0) * 0.5f, 0.5f, 3f);
+			data.BodyStatus = status;
+		}));
 	}
 
 	/// <summary>Title, level select, the body part, Fight.</summary>
@@ -70,12 +65,7 @@ public class RoundTests
 	static DataManager Saved(GameRun run)
 	{
 		run.Shutdown();
-		Engine.Reset(1);
-		Engine.DataPath = run.DataFolder;
-		DataManager data = new GameObject("DataManager").AddComponent<DataManager>();
-		data.Initialize();
-		data.Load();
-		return data;
+		return GameRun.ReadSave(run.DataFolder);
 	}
 
 	/// <summary>

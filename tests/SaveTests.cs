@@ -5,21 +5,11 @@ using Xunit;
 [Collection("engine")]
 public class SaveTests
 {
-	static DataManager NewDataManager(string folder)
-	{
-		Engine.Reset(1);
-		Engine.DataPath = folder;
-		DataManager data = new GameObject("DataManager").AddComponent<DataManager>();
-		data.Initialize();
-		return data;
-	}
-
 	[Fact]
 	public void SavedValuesAreLoadedBackAndAMissingFileKeepsTheDefaults()
 	{
 		string folder = Directory.CreateTempSubdirectory().FullName;
-		DataManager data = NewDataManager(folder);
-		data.Load();
+		DataManager data = GameRun.ReadSave(folder);
 		Assert.Equal(1, data.PlayerLevel);
 		Assert.True(data.IsTutorialEnabled);
 
@@ -30,8 +20,7 @@ public class SaveTests
 		data.Save();
 		Assert.True(File.Exists(Path.Combine(folder, "SavedData", "SaveData.bin")));
 
-		DataManager loaded = NewDataManager(folder);
-		loaded.Load();
+		DataManager loaded = GameRun.ReadSave(folder);
 		Assert.Equal(7, loaded.PlayerLevel);
 		Assert.True(loaded.IsBGMMuted);
 		Assert.Equal(12, loaded.EnemiesKilled[2]);

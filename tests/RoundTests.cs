@@ -68,6 +68,17 @@ public class RoundTests
 		return GameRun.ReadSave(run.DataFolder);
 	}
 
+	/// <summary>Fights on the head and wins: a neutrophil dragged onto the loop the bacteria goes round.</summary>
+	static void WinOnTheHead(GameRun run)
+	{
+		Fight(run, "head");
+		PlaceCell(run, 1, 1);
+		string screen = run.Run("wait 1.5", "screen");
+		Vector2 cell = Position(screen, "NEUTRO"), v1 = Position(screen, "V1");
+		DragSelectedCell(run, v1.x - cell.x, v1.y - cell.y);
+		Assert.True(WaitForLevelSelect(run, 30), "the round did not end");
+	}
+
 	/// <summary>
 	/// Drags the selected cell (zoomed in on it) by a distance in the world: strokes from a corner
 	/// of the screen, away from the cell in its centre and from the HUD buttons.
@@ -322,15 +333,8 @@ public class RoundTests
 	public void ClearingTheMapWinsTheRoundHealsThePartAndRaisesTheLevel()
 	{
 		GameRun run = Boot(1, HEAD, TORSO);
-		Fight(run, "head");
-		PlaceCell(run, 1, 1);
-		string screen = run.Run("wait 1.5", "screen");
-		// Onto the loop that the bacteria goes round.
-		Vector2 cell = Position(screen, "NEUTRO"), v1 = Position(screen, "V1");
-		DragSelectedCell(run, v1.x - cell.x, v1.y - cell.y);
-
-		Assert.True(WaitForLevelSelect(run, 30), "the round did not end");
-		screen = run.Run("wait 1", "screen");
+		WinOnTheHead(run);
+		string screen = run.Run("wait 1", "screen");
 		Assert.Equal("BodyPartCleared", ResultSprite(screen));
 		Assert.Single(Lines(screen, "FBButton"));
 		// A tap puts the result away; the level shown then climbs to the new one.
@@ -350,14 +354,8 @@ public class RoundTests
 	public void CuringThePatientShowsItAndTheShareButtonPostsToTheFeed()
 	{
 		GameRun run = Boot(1, HEAD);
-		Fight(run, "head");
-		PlaceCell(run, 1, 1);
-		string screen = run.Run("wait 1.5", "screen");
-		Vector2 cell = Position(screen, "NEUTRO"), v1 = Position(screen, "V1");
-		DragSelectedCell(run, v1.x - cell.x, v1.y - cell.y);
-		Assert.True(WaitForLevelSelect(run, 30), "the round did not end");
-
-		screen = run.Run("wait 1", "screen");
+		WinOnTheHead(run);
+		string screen = run.Run("wait 1", "screen");
 		Assert.Equal("PatientCured", ResultSprite(screen));
 		string shared = run.Run("tap LevelSelectScreen(Clone)/ResultScreen/FBButton", "wait 2");
 		Assert.Contains("[Facebook] Feed post 1", shared);
@@ -371,13 +369,8 @@ public class RoundTests
 	public void CuringAPatientUnlocksAnAchievementThatTheTitleListsAndTheResultShowsTheBanner()
 	{
 		GameRun run = Boot(1, HEAD);
-		Fight(run, "head");
-		PlaceCell(run, 1, 1);
-		string screen = run.Run("wait 1.5", "screen");
-		Vector2 cell = Position(screen, "NEUTRO"), v1 = Position(screen, "V1");
 		Assert.DoesNotContain("unlocked: ACHIEVEMENT_ID_FIRST_AID", run.Output);
-		DragSelectedCell(run, v1.x - cell.x, v1.y - cell.y);
-		Assert.True(WaitForLevelSelect(run, 30), "the round did not end");
+		WinOnTheHead(run);
 		Assert.Contains("[PlayGames] Achievement unlocked: ACHIEVEMENT_ID_FIRST_AID", run.Output);
 		Assert.EndsWith("[AdMob] Banner shown", run.Output.Split('\n').Last(l => l.StartsWith("[AdMob] Banner s") || l.StartsWith("[AdMob] Banner h")));
 

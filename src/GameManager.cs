@@ -63,7 +63,6 @@ public class GameManager : MonoBehaviour {
     private Dictionary<CellController.CellTypes, Sprite> m_spriteDictionary = null;
 
     //ROUND FLAGS
-    private bool m_isStarted = false;
     private bool m_isPaused = false;
     private bool m_isTutorialInputDisabled = false;
 
@@ -95,7 +94,7 @@ public class GameManager : MonoBehaviour {
     /// True once the round has been built and while it is not paused.
     /// </summary>
     public bool IsRunning {
-        get { return m_isStarted && !m_isPaused && m_state == State.RUNNING; }
+        get { return !m_isPaused && m_state == State.RUNNING; }
     }
 
     /// <summary>
@@ -233,7 +232,6 @@ public class GameManager : MonoBehaviour {
         _SpawnEnemies();
         _StartTutorial();
 
-        m_isStarted = true;
         m_state = State.RUNNING;
     }
 
@@ -527,7 +525,6 @@ public class GameManager : MonoBehaviour {
         if (m_state == State.FINISHED) { return; }
 
         m_state = State.FINISHED;
-        m_isStarted = false;
         m_isDragging = false;
 
         CellController.ClearActiveCell();

@@ -74,15 +74,8 @@ public partial class Graph
             new uint[] { 0, 1, 0, 0 },   // 3
         };
 
-        // Right chest: the mirror of the left chest.
-        m_adjMatRChest = new uint[][]
-        {
-            //           0  1  2  3
-            new uint[] { 0, 1, 1, 0 },   // 0
-            new uint[] { 1, 0, 1, 1 },   // 1
-            new uint[] { 1, 1, 0, 0 },   // 2
-            new uint[] { 0, 1, 0, 0 },   // 3
-        };
+        // Right chest: the mirror of the left chest, so the same edges.
+        m_adjMatRChest = m_adjMatLChest;
 
         // Left arm: a loop 0-1-3-2 at the shoulder, then 3-4-5 down to the hand.
         m_adjMatLArm = new uint[][]

@@ -7,14 +7,14 @@ using UnityEngine;
 
 /// <summary>
 /// Login signs the player in and grants the scopes asked, /me/permissions answers from what was
-/// granted, and Feed records the post. Callbacks are called at once, the way the SDK calls them.
+/// granted, and Feed counts and prints the post. Callbacks are called at once, the way the SDK calls them.
 /// </summary>
 public static class FB
 {
     private static HideUnityDelegate s_onHideUnity;
     private static bool s_isLoggedIn;
     private static readonly List<string> s_grantedScopes = new List<string>();
-    private static readonly List<Dictionary<string, string>> s_feed = new List<Dictionary<string, string>>();
+    private static int s_feedCount;
 
     public static bool IsLoggedIn { get { return s_isLoggedIn; } }
 
@@ -89,7 +89,7 @@ public static class FB
     }
 
     /// <summary>
-    /// Shows the feed dialog over the game, records the post on the signed-in player's feed (or
+    /// Shows the feed dialog over the game, counts the post on the signed-in player's feed (or
     /// toId's) and prints it. The result carries the post's id.
     /// </summary>
     public static void Feed(
@@ -113,21 +113,8 @@ public static class FB
         }
 
         _DialogShown();
-        var post = new Dictionary<string, string>
-        {
-            { "to", toId },
-            { "link", link },
-            { "name", linkName },
-            { "caption", linkCaption },
-            { "description", linkDescription },
-            { "picture", picture },
-            { "source", mediaSource },
-            { "action_name", actionName },
-            { "action_link", actionLink },
-            { "ref", reference },
-        };
-        s_feed.Add(post);
-        string postId = s_feed.Count.ToString();
+        s_feedCount++;
+        string postId = s_feedCount.ToString();
         Debug.Log("[Facebook] Feed post " + postId + ": link \"" + link + "\", name \"" + linkName
             + "\", caption \"" + linkCaption + "\", description \"" + linkDescription + "\"");
         _DialogClosed();

@@ -113,7 +113,6 @@ namespace UnityEngine
 	public sealed class Animation : Behaviour
 	{
 		internal List<KeyValuePair<string, float>> m_clips = new List<KeyValuePair<string, float>>();
-		internal bool m_playAutomatically;
 		private string m_playing;
 		private float m_time;
 
@@ -137,12 +136,6 @@ namespace UnityEngine
 		public void Stop()
 		{
 			m_playing = null;
-		}
-
-		internal override void OnEngineEnable()
-		{
-			if (m_playAutomatically)
-				Play();
 		}
 
 		internal override void EngineUpdate(float deltaTime)

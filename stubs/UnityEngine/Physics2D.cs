@@ -95,7 +95,6 @@ namespace UnityEngine
 	{
 		internal Collider2D m_collider;
 
-		public Collider2D collider { get { return m_collider; } }
 		public GameObject gameObject { get { return m_collider.gameObject; } }
 	}
 

@@ -1,14 +1,14 @@
 // Engine stand-in (not Unity): Resources reads the views (plain-text prefabs, Resources/<path>.prefab)
 // and the zero-byte placeholder art (Resources/<path>.png) shipped beside the programs.
 //
-// A view holds one object a line, indented two spaces a level: `Name | pos=x,y[,z] scale=x,y[,z] rot=deg
+// A view holds one object a line, indented two spaces a level: `Name | pos=x,y[,z] scale=x,y[,z]
 // active=false layer=N tag=T` (an object without layer takes its parent's). A line `+Type key=value ...` at the
 // indentation of the object's children adds a component to it; a value with spaces is written in quotes.
-// Components: SpriteRenderer (sprite color order sortingLayer enabled), MeshRenderer (order sortingLayer),
-// TextMesh (text), BoxCollider2D (size offset trigger enabled), CircleCollider2D (radius offset trigger),
-// PolygonCollider2D (points="x,y x,y ..." trigger), Animator (states="Name[:length[>Next]];..."
-// triggers="Trigger>State;From:Trigger>State"), Animation (clips="Name:length;..." auto), AudioSource (length
-// loop volume playOnAwake), or any script of the game by class name. `#` starts a comment line.
+// Components: SpriteRenderer (sprite color order enabled), MeshRenderer (order),
+// TextMesh (text), BoxCollider2D (size enabled), CircleCollider2D (radius),
+// PolygonCollider2D (points="x,y x,y ..."), Animator (states="Name[:length[>Next]];..."
+// triggers="Trigger>State;From:Trigger>State"), Animation (clips="Name:length;..."), AudioSource (length
+// playOnAwake), or any script of the game by class name. `#` starts a comment line.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -156,8 +156,6 @@ namespace UnityEngine
 				go.transform.localPosition = V(v, 0);
 			if (values.TryGetValue("scale", out v))
 				go.transform.localScale = V(v, 1);
-			if (values.TryGetValue("rot", out v))
-				go.transform.localEulerAngles = new Vector3(0, 0, F(v));
 			if (values.TryGetValue("active", out v))
 				go.SetActive(bool.Parse(v));
 			if (values.TryGetValue("layer", out v))
@@ -178,7 +176,6 @@ namespace UnityEngine
 			{
 				Renderer r = (Renderer)c;
 				if (values.TryGetValue("order", out v)) r.sortingOrder = int.Parse(v);
-				if (values.TryGetValue("sortingLayer", out v)) r.sortingLayerName = v;
 				if (values.TryGetValue("enabled", out v)) r.enabled = bool.Parse(v);
 			}
 			if (c is SpriteRenderer)
@@ -198,8 +195,6 @@ namespace UnityEngine
 			if (c is Collider2D)
 			{
 				Collider2D col = (Collider2D)c;
-				if (values.TryGetValue("trigger", out v)) col.isTrigger = bool.Parse(v);
-				if (values.TryGetValue("offset", out v)) col.offset = V(v, 0);
 				if (values.TryGetValue("size", out v)) ((BoxCollider2D)c).size = V(v, 0);
 				if (values.TryGetValue("radius", out v)) ((CircleCollider2D)c).radius = F(v);
 				if (values.TryGetValue("points", out v))
@@ -227,14 +222,11 @@ namespace UnityEngine
 					string[] p = s.Split(':');
 					a.m_clips.Add(new KeyValuePair<string, float>(p[0], F(p[1])));
 				}
-				if (values.TryGetValue("auto", out v)) a.m_playAutomatically = bool.Parse(v);
 			}
 			if (c is AudioSource)
 			{
 				AudioSource s = (AudioSource)c;
 				s.clip = new AudioClip { name = go.name, m_length = values.TryGetValue("length", out v) ? F(v) : 0 };
-				if (values.TryGetValue("loop", out v)) s.loop = bool.Parse(v);
-				if (values.TryGetValue("volume", out v)) s.volume = F(v);
 				if (values.TryGetValue("playOnAwake", out v)) s.playOnAwake = bool.Parse(v);
 			}
 		}

@@ -121,8 +121,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int childCount { get { return m_children.Count; } }
-
 		public void Rotate(float xAngle, float yAngle, float zAngle)
 		{
 			m_localAngle += zAngle;

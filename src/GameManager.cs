@@ -233,6 +233,9 @@ public class GameManager : MonoBehaviour {
         _StartTutorial();
 
         m_state = State.RUNNING;
+
+        // The level select stopped the menu music; the round plays its own.
+        Main.Instance.SoundManager.PlayBGM(GameSoundManager.GameSoundName.InGame);
     }
 
     /// <summary>

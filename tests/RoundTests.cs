@@ -446,12 +446,14 @@ public class RoundTests
 		Assert.True(saved.IsSFXMuted);
 	}
 
-	// Job 9: home asks yes or no; no goes back to the pause screen, yes gives the round up.
+	// Job 9: home asks yes or no; no goes back to the pause screen, yes gives the round up and its
+	// music gives way to the menu's.
 	[Fact]
 	public void HomeAsksYesOrNoAndYesGivesTheRoundUp()
 	{
 		GameRun run = Boot(1, HEAD);
 		Fight(run, "head");
+		Assert.Contains("sound=bg005", run.Screen()); // the round's music
 
 		string screen = run.Run("key Escape", "wait 0.5", "tap " + PAUSE_SCREEN + "PauseObjects/HomeButton", "wait 0.5", "screen");
 		Assert.Single(Lines(screen, "YesButton"));
@@ -465,7 +467,10 @@ public class RoundTests
 
 		run.Run("tap " + PAUSE_SCREEN + "PauseObjects/HomeButton", "wait 0.5", "tap " + PAUSE_SCREEN + "PopupObjects/YesButton", "wait 1");
 		Assert.IsType<LevelSelectScene>(SceneManager.Instance.CurrentScene);
-		Assert.Equal("BodyPartFailed", ResultSprite(run.Run("wait 1", "screen")));
+		screen = run.Run("wait 1", "screen");
+		Assert.Equal("BodyPartFailed", ResultSprite(screen));
+		Assert.DoesNotContain("bg005", screen);
+		Assert.Contains("sound=bg001", screen);
 		Assert.Equal(1, Saved(run).BodyFailed[HEAD]);
 	}
 

@@ -113,17 +113,29 @@ public abstract class Button : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Called when a touch ends, with whether it ends on the button.
+    /// </summary>
+    protected virtual void _OnRelease(bool isOnButton)
+    {
+    }
+
     protected void Update()
     {
         if (InputHandler.TouchCount == 0)
             return;
 
         InputHandler.Touch touch = InputHandler.GetTouch(0);
-        if (touch.phase != TouchPhase.Began)
+        if (touch.phase != TouchPhase.Began && touch.phase != TouchPhase.Ended)
             return;
 
         Vector2 worldPos;
-        if (_ToWorld(touch.position, out worldPos) && _HitTest(worldPos))
+        bool isOnButton = _ToWorld(touch.position, out worldPos) && _HitTest(worldPos);
+        if (touch.phase == TouchPhase.Ended)
+        {
+            _OnRelease(isOnButton);
+        }
+        else if (isOnButton)
         {
             _OnTap(worldPos);
         }

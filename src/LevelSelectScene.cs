@@ -4231,7 +4231,9 @@ public class LevelSelectScene : Scene
     {
         if (InputHandler.TouchCount == 1)
         {
-            if (!m_pressed)
+            // Only a touch that begins here is a press: one still held or ending when the scene
+            // opens (the round's last tap) does not put the results away.
+            if (!m_pressed && InputHandler.GetTouch(0).phase == TouchPhase.Began)
             {
                 // start screen tap
                 Vector2 touchPos = InputHandler.GetTouch(0).position;

@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// A button whose hit area is the Collider2D on the same object; taps register only while that
-/// collider is enabled. Besides the start delegate it can hand the tap's world position to a
-/// parameter delegate (the spawn points use this).
+/// collider is enabled. Besides the start delegate it can hand the button's own world position to a
+/// parameter delegate when a touch that began on it is released on it (the spawn points use this).
 /// </summary>
 public class TapButton : Button
 {
@@ -11,10 +11,11 @@ public class TapButton : Button
 
     private ParamDelegate m_paramDelegate = null;
     private Collider2D m_collider = null;
+    private bool m_isTouched = false;
 
-    public void SetParamDelegate(ParamDelegate onTouchDown)
+    public void SetParamDelegate(ParamDelegate onRelease)
     {
-        m_paramDelegate = onTouchDown;
+        m_paramDelegate = onRelease;
     }
 
     protected override bool _HitTest(Vector2 worldPosition)
@@ -29,10 +30,15 @@ public class TapButton : Button
     protected override void _OnTap(Vector2 worldPosition)
     {
         base._OnTap(worldPosition);
+        m_isTouched = true;
+    }
 
-        if (m_paramDelegate != null)
+    protected override void _OnRelease(bool isOnButton)
+    {
+        if (m_isTouched && isOnButton && m_paramDelegate != null)
         {
-            m_paramDelegate(worldPosition);
+            m_paramDelegate(transform.position);
         }
+        m_isTouched = false;
     }
 }

@@ -394,8 +394,13 @@ public class RoundTests
 		run.Run("wait 1.5", "tap " + EXPAND, "wait 0.5");
 		PlaceCell(run, 1, first + 1);
 
+		// The cell is placed when the tap is released, so the result stays up until the next tap.
 		Assert.True(WaitForLevelSelect(run, 2), "the round did not end");
-		Assert.Equal("BodyPartFailed", ResultSprite(run.Run("wait 1", "screen")));
+		string screen = run.Run("wait 1", "screen");
+		Assert.Equal("BodyPartFailed", ResultSprite(screen));
+		Assert.DoesNotContain("playing=FadeOut", Line(screen, "ResultScreen"));
+		Assert.EndsWith("[AdMob] Banner shown", run.Output.Split('\n').Last(l => l.StartsWith("[AdMob] Banner s") || l.StartsWith("[AdMob] Banner h")));
+		Assert.Contains("[AdMob] Banner hidden", run.Run("press 640 60", "release", "wait 0.5"));
 		DataManager saved = Saved(run);
 		Assert.Equal(1, saved.BodyFailed[TORSO]);
 		Assert.Equal(0, saved.TotalEnemiesKilled);

@@ -114,9 +114,9 @@ public abstract class Button : MonoBehaviour
     }
 
     /// <summary>
-    /// Called when a touch ends, with whether it ends on the button.
+    /// Called with the screen position where a touch ends, wherever it ends.
     /// </summary>
-    protected virtual void _OnRelease(bool isOnButton)
+    protected virtual void _OnRelease(Vector2 screenPosition)
     {
     }
 
@@ -126,16 +126,16 @@ public abstract class Button : MonoBehaviour
             return;
 
         InputHandler.Touch touch = InputHandler.GetTouch(0);
-        if (touch.phase != TouchPhase.Began && touch.phase != TouchPhase.Ended)
+        if (touch.phase == TouchPhase.Ended)
+        {
+            _OnRelease(touch.position);
+            return;
+        }
+        if (touch.phase != TouchPhase.Began)
             return;
 
         Vector2 worldPos;
-        bool isOnButton = _ToWorld(touch.position, out worldPos) && _HitTest(worldPos);
-        if (touch.phase == TouchPhase.Ended)
-        {
-            _OnRelease(isOnButton);
-        }
-        else if (isOnButton)
+        if (_ToWorld(touch.position, out worldPos) && _HitTest(worldPos))
         {
             _OnTap(worldPos);
         }

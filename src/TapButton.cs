@@ -33,9 +33,9 @@ public class TapButton : Button
         m_isTouched = true;
     }
 
-    protected override void _OnRelease(bool isOnButton)
+    protected override void _OnRelease(Vector2 screenPosition)
     {
-        if (m_isTouched && isOnButton && m_paramDelegate != null)
+        if (m_isTouched && m_paramDelegate != null && IsUnder(screenPosition))
         {
             m_paramDelegate(transform.position);
         }

@@ -24,6 +24,11 @@ public class EncryptionLib
     static private System.Collections.BitArray ExpandKey(System.Collections.BitArray key, int length)
     {
         int originalLength = key.Count;
+        if (length < originalLength)
+        {
+            key.Length = length;
+            return key;
+        }
         System.Collections.BitArray bits = (System.Collections.BitArray)key.Clone();
         while (length - key.Count >= originalLength)
         {

@@ -34,5 +34,8 @@ public class SaveTests
 		byte[] encrypted = EncryptionLib.EncryptSaveData(input);
 		Assert.NotEqual(input, encrypted);
 		Assert.Equal(input, EncryptionLib.DecryptSaveData(encrypted));
+
+		byte[] shortInput = System.Text.Encoding.UTF8.GetBytes("level 7");
+		Assert.Equal(shortInput, EncryptionLib.DecryptSaveData(EncryptionLib.EncryptSaveData(shortInput)));
 	}
 }

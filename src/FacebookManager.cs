@@ -60,6 +60,7 @@ public class FBParam
 public class FacebookManager : MonoBehaviour
 {
     private FBParam m_param;
+    private bool m_isLoginTried;
 
     /// <summary>
     /// Set in Awake and cleared in OnDestroy, so Instance is null before this object wakes and
@@ -90,6 +91,7 @@ public class FacebookManager : MonoBehaviour
         // The parameters are captured when Post is called, so the shared level is the level at
         // request time, not at login completion.
         m_param = new FBParam();
+        m_isLoginTried = false;
         _TryLogin();
     }
 
@@ -129,11 +131,12 @@ public class FacebookManager : MonoBehaviour
     }
 
     /// <summary>
-    /// A login error opens the mobile site in a browser instead of retrying. A login that succeeds
-    /// re-reads permissions, which can lead back here.
+    /// A login error opens the mobile site in a browser instead of retrying. Any other answer
+    /// re-reads permissions once; a check that fails after this login does not log in again.
     /// </summary>
     private void LoginCallback(FBResult result)
     {
+        m_isLoginTried = true;
         if (!string.IsNullOrEmpty(result.Error))
         {
             // error
@@ -147,31 +150,31 @@ public class FacebookManager : MonoBehaviour
 
     /// <summary>
     /// Reads the first entry of the permissions response. Any missing piece sends the player back
-    /// through login, so each failed check starts another login round.
+    /// through login, once for each post.
     /// </summary>
     private void PermissionsCheckCallback(FBResult result)
     {
         var dict = Facebook.MiniJSON.Json.Deserialize(result.Text) as Dictionary<string, object>;
         if (dict == null)
         {
-			FB.Login("basic_info", LoginCallback);
+			if (!m_isLoginTried) FB.Login("basic_info", LoginCallback);
             Debug.Log("result.Text is null");
             return;
         }
 
-        // The indexer throws if the response has no "data" key, and datas[0] throws on an empty
-        // list.
-        var datas = dict["data"] as List<System.Object>;
-        if (datas == null)
+        System.Object data = null;
+        dict.TryGetValue("data", out data);
+        var datas = data as List<System.Object>;
+        if (datas == null || datas.Count == 0)
         {
-			FB.Login("basic_info", LoginCallback);
+			if (!m_isLoginTried) FB.Login("basic_info", LoginCallback);
             return;
         }
 
         var permission = datas[0] as Dictionary<string, System.Object>;
         if (permission == null)
         {
-			FB.Login("basic_info", LoginCallback);
+			if (!m_isLoginTried) FB.Login("basic_info", LoginCallback);
             Debug.Log("Permissions are null");
             return;
         }
@@ -180,7 +183,7 @@ public class FacebookManager : MonoBehaviour
         permission.TryGetValue("basic_info", out value);
         if (value == null)
         {
-			FB.Login("basic_info", LoginCallback);
+			if (!m_isLoginTried) FB.Login("basic_info", LoginCallback);
             Debug.Log("basic_info not found");
             return;
         }

@@ -70,6 +70,8 @@ public class AndroidAd : AdBase
 
     public override void Dispose()
     {
+        AdMobPluginAndroid.HideBannerView();
+        m_bIsVisible = false;
         GameObject.Destroy(m_androidAdObj);
     }
 

@@ -21,7 +21,7 @@ public class InGameSoundObject : MonoBehaviour
     /// <summary>
     /// Divisor in _DecreaseVolume for the fade-out ramp.
     /// </summary>
-    private const float SOUND_FADE_OUT_TIME = 1.0f;
+    private const float SOUND_FADE_OUT_TIME = 0.5f;
     /// <summary>
     /// Length in seconds given to every fade-out by StopSound.
     /// </summary>
@@ -193,8 +193,7 @@ public class InGameSoundObject : MonoBehaviour
         if (m_fadeOutTime > 0)
         {
             m_fadeOutTime -= Time.deltaTime;
-            // Volume falls linearly from its value at StopSound; with 0.5 s of fade and a 1.0 s
-            // divisor the first frame already drops to about half.
+            // Volume falls linearly from its value at StopSound to zero over the 0.5 s of fade.
             m_audioSource.volume = m_initialVolume * (m_fadeOutTime / SOUND_FADE_OUT_TIME);
         }
         else
@@ -209,9 +208,9 @@ public class InGameSoundObject : MonoBehaviour
         if (m_fadeInTime > 0)
         {
             m_fadeInTime -= Time.deltaTime;
-            // With an initial volume of 0.5 and half the fade left, this gives 0.5 + 0.5 × (0.6 −
-            // 0.5) = 0.55.
-            m_audioSource.volume = m_initialVolume + (m_initialVolume * (SoundBase.BGM_MAX_VOLUME - (m_fadeInTime / SOUND_FADE_IN_TIME)));
+            // Volume rises linearly from the initial volume to the maximum. With an initial volume
+            // of 0.5 and half the fade left, this gives 0.5 + (0.6 − 0.5) × 0.5 = 0.55.
+            m_audioSource.volume = m_initialVolume + ((SoundBase.BGM_MAX_VOLUME - m_initialVolume) * (1.0f - (m_fadeInTime / SOUND_FADE_IN_TIME)));
         }
         else
         {

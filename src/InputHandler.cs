@@ -178,8 +178,9 @@ public class InputHandler : MonoBehaviour
     }
 
     /// <summary>
-    /// On desktop the touchId is ignored and the single mouse touch is returned; on mobile it reads
-    /// the device touch of that index. Other platforms get an all-default touch.
+    /// On desktop the touchId is ignored and the single mouse touch is returned; on mobile touch 0 is
+    /// the one Update rescaled and any other index is read from the device. Other platforms get an
+    /// all-default touch.
     /// </summary>
     public static Touch GetTouch(int touchId)
     {
@@ -193,6 +194,8 @@ public class InputHandler : MonoBehaviour
                 return s_touch;
             case RuntimePlatform.Android:
             case RuntimePlatform.IPhonePlayer:
+                if (touchId == 0)
+                    return s_touch;
                 touch.Copy(Input.GetTouch(touchId));
                 return touch;
             default:

@@ -126,9 +126,9 @@ public class Main : MonoBehaviour
 	{
 		Application.targetFrameRate = TARGET_FRAME_RATE;
 		
-		// Read before forcing landscape, so on a device held upright the stored ratio can be below
-		// 1.
-		m_aspectRatio = (float)Screen.width / (float)Screen.height;
+		// Read before forcing landscape, so the longer side is taken as the width even on a device
+		// held upright.
+		m_aspectRatio = (float)Mathf.Max(Screen.width, Screen.height) / (float)Mathf.Min(Screen.width, Screen.height);
 		Screen.orientation = ScreenOrientation.LandscapeLeft;
 		
 		// Data is created first so managers built later can read loaded data.

@@ -167,6 +167,7 @@ public class SceneManager : IDisposable {
 		// The root scene has no parent, so it stays current and gets no OnExit.
 		if(parent != null) {
 			m_currScene.OnExit();
+			m_currScene.Dispose();
 			parent.OnReactivate();
 			m_currScene = parent;
 		}

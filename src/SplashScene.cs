@@ -96,7 +96,7 @@ public class SplashScene : Scene
 				// Screens narrower than 3:2 shrink the splash to 90% so it fits.
 				if(Main.Instance.CameraAspectRatio < 1.5f)
 				{
-					Vector2 splashScale = m_splashObj.transform.localScale;
+					Vector3 splashScale = m_splashObj.transform.localScale;
 					splashScale *= 0.9f;
 					m_splashObj.transform.localScale = splashScale;
 				}

@@ -203,6 +203,9 @@ public class TitleScene : Scene
 
     public override void OnReactivate()
     {
+        // The play tap that left the title locked its input; the rebuilt title takes taps again.
+        m_disableInput = false;
+        m_isPlayingTapped = false;
         InstantiateTitleScreen();
     }
 
@@ -398,7 +401,7 @@ public class TitleScene : Scene
 
     private void _PlayButtonClickSound()
     {
-        if (m_soundManager == null && m_soundManager.ToggleSounds)
+        if (m_soundManager == null)
             return;
 
         m_soundManager.PlaySoundOnce(GameSoundManager.GameSoundName.ButtonClick, 0f);
@@ -406,7 +409,7 @@ public class TitleScene : Scene
 
     private void _PlayButtonDisabledClickSound()
     {
-        if (m_soundManager == null && m_soundManager.ToggleSounds)
+        if (m_soundManager == null)
             return;
 
         m_soundManager.PlaySoundOnce(GameSoundManager.GameSoundName.ButtonClickDisabled, 0f);

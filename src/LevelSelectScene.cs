@@ -575,8 +575,8 @@ public class LevelSelectScene : Scene
     /// </summary>
     private void _PlayButtonClickSound()
     {
-        // With the && here, a null sound manager would be dereferenced instead of skipped.
-        if (m_soundManager == null && m_soundManager.ToggleSounds)
+        // With effects switched off the sound object stays silent by itself.
+        if (m_soundManager == null)
         {
             return;
         }
@@ -585,7 +585,7 @@ public class LevelSelectScene : Scene
 
     private void _PlayButtonDisabledClickSound()
     {
-        if (m_soundManager == null && m_soundManager.ToggleSounds)
+        if (m_soundManager == null)
         {
             return;
         }
@@ -1672,8 +1672,9 @@ public class LevelSelectScene : Scene
                     m_atpInfo.SetStartDelegate(_OnATPInfoTap);
                 }
 
-                // The explanation starts hidden, matching a cleared m_bIsShowATPExplanation.
+                // The explanation starts hidden, and so does its flag.
                 m_atpInfoObj.gameObject.SetActive(false);
+                m_bIsShowATPExplanation = false;
             }
 
         }
@@ -3766,10 +3767,9 @@ public class LevelSelectScene : Scene
             return;
         }
 
-        // Same precedence: TUTORIAL_7 or TUTORIAL_8 alone passes this check, whether or not a
-        // result is shown.
-        if (m_state == State.ACTIVE && m_resultState == ResultState.NOTINRESULT && !m_tutorialManager.IsEnabled || (m_tutorialManager.currentState == TutorialManager.TUTORIAL_STATE.TUTORIAL_7
-                    || m_tutorialManager.currentState == TutorialManager.TUTORIAL_STATE.TUTORIAL_8))
+        // Only allow certain tutorial states here, and never while a result is shown.
+        if (m_state == State.ACTIVE && m_resultState == ResultState.NOTINRESULT && (!m_tutorialManager.IsEnabled || (m_tutorialManager.currentState == TutorialManager.TUTORIAL_STATE.TUTORIAL_7
+                    || m_tutorialManager.currentState == TutorialManager.TUTORIAL_STATE.TUTORIAL_8)))
         {
             _PlayButtonClickSound();
 
@@ -3854,8 +3854,8 @@ public class LevelSelectScene : Scene
             return;
         }
 
-        if (m_state == State.ACTIVE && m_resultState == ResultState.NOTINRESULT && !m_tutorialManager.IsEnabled || (m_tutorialManager.currentState == TutorialManager.TUTORIAL_STATE.TUTORIAL_7
-                    || m_tutorialManager.currentState == TutorialManager.TUTORIAL_STATE.TUTORIAL_8))
+        if (m_state == State.ACTIVE && m_resultState == ResultState.NOTINRESULT && (!m_tutorialManager.IsEnabled || (m_tutorialManager.currentState == TutorialManager.TUTORIAL_STATE.TUTORIAL_7
+                    || m_tutorialManager.currentState == TutorialManager.TUTORIAL_STATE.TUTORIAL_8)))
         {
             _PlayButtonClickSound();
 
@@ -3940,8 +3940,8 @@ public class LevelSelectScene : Scene
             return;
         }
 
-        if (m_state == State.ACTIVE && m_resultState == ResultState.NOTINRESULT && !m_tutorialManager.IsEnabled || (m_tutorialManager.currentState == TutorialManager.TUTORIAL_STATE.TUTORIAL_7
-                    || m_tutorialManager.currentState == TutorialManager.TUTORIAL_STATE.TUTORIAL_8))
+        if (m_state == State.ACTIVE && m_resultState == ResultState.NOTINRESULT && (!m_tutorialManager.IsEnabled || (m_tutorialManager.currentState == TutorialManager.TUTORIAL_STATE.TUTORIAL_7
+                    || m_tutorialManager.currentState == TutorialManager.TUTORIAL_STATE.TUTORIAL_8)))
         {
             _PlayButtonClickSound();
 
@@ -4026,8 +4026,8 @@ public class LevelSelectScene : Scene
             return;
         }
 
-        if (m_state == State.ACTIVE && m_resultState == ResultState.NOTINRESULT && !m_tutorialManager.IsEnabled|| (m_tutorialManager.currentState == TutorialManager.TUTORIAL_STATE.TUTORIAL_7
-                    || m_tutorialManager.currentState == TutorialManager.TUTORIAL_STATE.TUTORIAL_8))
+        if (m_state == State.ACTIVE && m_resultState == ResultState.NOTINRESULT && (!m_tutorialManager.IsEnabled || (m_tutorialManager.currentState == TutorialManager.TUTORIAL_STATE.TUTORIAL_7
+                    || m_tutorialManager.currentState == TutorialManager.TUTORIAL_STATE.TUTORIAL_8)))
         {
             _PlayButtonClickSound();
 

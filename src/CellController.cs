@@ -125,10 +125,9 @@ public class CellController : MonoBehaviour {
 
     void OnTriggerStay2D(Collider2D col) {
 
-        // This returns only when there is no active cell; the second test adds nothing once the
-        // first is true. Without the return, _TryShowHiddenCell would read s_activeCell.name on
-        // null.
-        if (s_activeCell == null && s_activeCell != this) {
+        // Only the active cell reveals hidden viruses, by its own type and distance. Without the
+        // return, _TryShowHiddenCell would read s_activeCell.name on null.
+        if (s_activeCell == null || s_activeCell != this) {
             return;
         }
 
@@ -533,10 +532,10 @@ public class CellController : MonoBehaviour {
     {
         if (s_activeCell != this)
         {
-            // Unlike the active-cell version, this adds the cell's position to the input and
-            // overwrites rather than accumulates.
-            m_force.x = transform.position.x + force.x;
-            m_force.y = transform.position.y + force.y;
+            // As in the active-cell version, the force is the offset from the cell to the given
+            // point, and it replaces any previous force.
+            m_force.x = force.x - transform.position.x;
+            m_force.y = force.y - transform.position.y;
         }
     }
 

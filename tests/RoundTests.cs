@@ -327,6 +327,25 @@ public class RoundTests
 		Assert.True(alpha > 0.05f, shown);
 	}
 
+	// Job 7: only the selected cell reveals; a monocyte left beside the virus does not once another,
+	// too far to see it, is selected.
+	[Fact]
+	public void OnlyTheSelectedCellRevealsAHiddenVirus()
+	{
+		GameRun run = Boot(14, HEAD);
+		Fight(run, "head");
+		Vector2 virus = Positions(run.Screen(), "HIDDEN_VIRUS")[0];
+		PlaceCell(run, 5, 1);
+		Vector2 mono = Position(run.Run("wait 1.5", "screen"), "MONO");
+		DragSelectedCell(run, virus.x - 0.7f - mono.x, virus.y - mono.y);
+		Func<string, string> shown = screen => Lines(screen, "Sprite").Single(l => l.Contains("sprite=VIRUS"));
+		Assert.EndsWith("alpha=0.12", shown(run.Run("wait 0.2", "screen")));
+
+		run.Run("tap " + EXPAND, "wait 0.5");
+		PlaceCell(run, 5, 2);
+		Assert.EndsWith("alpha=0", shown(run.Run("wait 1.5", "screen")));
+	}
+
 	// Jobs 7 and 8: a cell meeting a pathogen fights it; the map cleared wins the round, which is
 	// saved and shown in the level select.
 	[Fact]

@@ -770,6 +770,10 @@ public class Enemy : MonoBehaviour
                 {
                     cellColor.a = ( KILLABLE_DISTANCE - distance ) * 0.15f;
                 }
+                else
+                {
+                    cellColor.a = 0.0f;
+                }
             }
 
             m_renderer.color = cellColor;

@@ -174,6 +174,7 @@ public class EnemyManager : MonoBehaviour
                 else
                 {
                     Debug.LogError( "Main camera not found!" );
+                    Destroy( newCell );
                 }
             }
         }        

@@ -727,9 +727,9 @@ public class LevelManager : MonoBehaviour {
 
 
 
-        // Only a level-18 player starts with the all-WBC-used flag set. RaiseFlagUsedWBC can only
-        // clear it after that.
-        if (m_playerLevel == 18)
+        // A player of level 18 or above starts with the all-WBC-used flag set. RaiseFlagUsedWBC can
+        // only clear it after that.
+        if (m_playerLevel >= 18)
         {
             m_isAllWBCUsed = true;
         }

@@ -2031,7 +2031,7 @@ public class PlayerManager : MonoBehaviour {
         float mvmtX = 0f;
         float mvmtY = 0f;
 
-        // Axes closer than MOVE_SENSITIVITY get no step. The map moves only when both axes have a
+        // Axes closer than MOVE_SENSITIVITY get no step. The map moves when either axis has a
         // step.
         if(distanceX > MOVE_SENSITIVITY) {
             if(endPoint.x > startPoint.x) {
@@ -2060,7 +2060,7 @@ public class PlayerManager : MonoBehaviour {
             }
         }
 
-        if (mvmtX != 0f && mvmtY != 0f) {
+        if (mvmtX != 0f || mvmtY != 0f) {
             _MoveMap(mvmtX, mvmtY);
             return true;
         }
@@ -2133,8 +2133,8 @@ public class PlayerManager : MonoBehaviour {
             mvmtY *= MOVE_ADJUSTMENT;
         }
 
-        // The camera only moves on frames where both axes have a nonzero step.
-        if(mvmtX != 0f && mvmtY != 0f) {
+        // The camera moves on frames where either axis has a nonzero step.
+        if(mvmtX != 0f || mvmtY != 0f) {
             _MoveMainCamera(mvmtX, mvmtY);
         }
     }

@@ -678,11 +678,9 @@ public class TutorialManager :  MonoBehaviour{
         // When disabled, advancing does nothing at all, so the done flag can never become true
         // while the tutorial is switched off.
         if (m_isEnabled) {
-            // Bounds the index, which is why SIZE must stay last in the enum. Stepping from
-            // TUTORIAL_22 yields SIZE, and only the next call, made while the state is SIZE, sets
-            // the done flag and resets to TUTORIAL_1. A reveal while the state is SIZE matches no
-            // case in _OpenScreen and shows nothing.
-            if ( (int)m_currentState < (int)TUTORIAL_STATE.SIZE){
+            // Bounds the index at the last step: stepping from TUTORIAL_22 sets the done flag and
+            // resets to TUTORIAL_1.
+            if ( (int)m_currentState < (int)TUTORIAL_STATE.TUTORIAL_22){
                 m_currentState = (TUTORIAL_STATE)((int)m_currentState + 1);
 				// Skipping happens only when advancing from the step just before. Reaching
 				// TUTORIAL_4 moves on to TUTORIAL_5, and reaching TUTORIAL_18 moves on to

@@ -12,7 +12,7 @@ public class EncryptionLib
     {
         System.Collections.BitArray not = (System.Collections.BitArray)key.Clone();
         not = not.Not();
-        return XOR(not, XOR(key, msg));
+        return XOR(not, msg);
     }
 
     static private System.Collections.BitArray XOR(System.Collections.BitArray a, System.Collections.BitArray b)
@@ -130,7 +130,7 @@ public class EncryptionLib
         }
         try
         {
-            System.Convert.ToUInt64(uniqueDeviceId);
+            deviceID = System.Convert.ToUInt64(uniqueDeviceId);
         }
         catch (Exception)
         {
@@ -187,7 +187,7 @@ public class EncryptionLib
         }
         try
         {
-            System.Convert.ToUInt64(uniqueDeviceId);
+            deviceID = System.Convert.ToUInt64(uniqueDeviceId);
         }
         catch (Exception)
         {

@@ -37,5 +37,13 @@ public class SaveTests
 
 		byte[] shortInput = System.Text.Encoding.UTF8.GetBytes("level 7");
 		Assert.Equal(shortInput, EncryptionLib.DecryptSaveData(EncryptionLib.EncryptSaveData(shortInput)));
+
+		// The device's identifier is part of the key: another device's data does not read the same.
+		string device = Engine.DeviceId;
+		Engine.DeviceId = "another device";
+		byte[] onAnotherDevice = EncryptionLib.EncryptSaveData(input);
+		Assert.Equal(input, EncryptionLib.DecryptSaveData(onAnotherDevice));
+		Engine.DeviceId = device;
+		Assert.NotEqual(encrypted, onAnotherDevice);
 	}
 }

@@ -19,6 +19,9 @@ namespace UnityEngine
 		public static int ScreenWidth = 1280;
 		public static int ScreenHeight = 720;
 		public static bool QuitRequested;
+		/// <summary>What SystemInfo.deviceUniqueIdentifier answers: by default stable for this machine and user.</summary>
+		public static string DeviceId = Convert.ToHexString(System.Security.Cryptography.SHA1.HashData(
+			System.Text.Encoding.UTF8.GetBytes(Environment.MachineName + "/" + Environment.UserName))).ToLowerInvariant();
 		/// <summary>Where Debug output and what the stand-ins do is written; the console unless the host says otherwise.</summary>
 		public static Action<string> Output = Console.WriteLine;
 

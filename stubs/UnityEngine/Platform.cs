@@ -132,15 +132,9 @@ namespace UnityEngine
 
 	public static class SystemInfo
 	{
-		/// <summary>Stable for this machine and user.</summary>
 		public static string deviceUniqueIdentifier
 		{
-			get
-			{
-				byte[] hash = System.Security.Cryptography.SHA1.HashData(
-					System.Text.Encoding.UTF8.GetBytes(Environment.MachineName + "/" + Environment.UserName));
-				return Convert.ToHexString(hash).ToLowerInvariant();
-			}
+			get { return Engine.DeviceId; }
 		}
 	}
 }

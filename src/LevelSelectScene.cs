@@ -1417,7 +1417,7 @@ public class LevelSelectScene : Scene
             // stored experience: with 33 segments per level, a count of 45 gives 45 % 33 = 12
             // segments, so 12/33 of ExperienceNeeded is counted as earned and the rest is shown as
             // remaining.
-            var curExperienceAchieved = (m_prevExpBarCount % MAX_EXP_BAR_COUNT) / 33f * m_levelManager.ExperienceNeeded(m_curLevel);
+            var curExperienceAchieved = (m_prevExpBarCount % MAX_EXP_BAR_COUNT) / (float)MAX_EXP_BAR_COUNT * m_levelManager.ExperienceNeeded(m_curLevel);
             var remainingXP = m_levelManager.ExperienceNeeded(m_curLevel) - curExperienceAchieved;
 
             _SetRemainingXP(remainingXP);
@@ -1444,7 +1444,7 @@ public class LevelSelectScene : Scene
 
         // Converts level and experience into an absolute segment count with 33 segments per level;
         // level 3 with 50 of 100 XP gives (3 - 1) * 33 + 0.5 * 33 = 82 after truncation to int.
-        m_curExpBarCount = (int)(((currLvlCount - 1) * MAX_EXP_BAR_COUNT) + currExp / (float)experienceNeeded * 33);
+        m_curExpBarCount = (int)(((currLvlCount - 1) * MAX_EXP_BAR_COUNT) + currExp / (float)experienceNeeded * MAX_EXP_BAR_COUNT);
         m_time = BAR_TICK_SPEED;
     }
 
@@ -1512,7 +1512,7 @@ public class LevelSelectScene : Scene
                             }
                             else
                             {
-                                curExperienceAchieved = (m_prevExpBarCount % MAX_EXP_BAR_COUNT) / 33f * m_levelManager.ExperienceNeeded(m_curLevel);
+                                curExperienceAchieved = (m_prevExpBarCount % MAX_EXP_BAR_COUNT) / (float)MAX_EXP_BAR_COUNT * m_levelManager.ExperienceNeeded(m_curLevel);
                                 remainingXP = m_levelManager.ExperienceNeeded(m_curLevel) - curExperienceAchieved;
                             }
 
@@ -1565,7 +1565,7 @@ public class LevelSelectScene : Scene
                                 m_soundManager.PlaySoundOnce(GameSoundManager.GameSoundName.XPBarTickDown);
                             }
 
-                            var curExperienceAchieved = (m_prevExpBarCount % MAX_EXP_BAR_COUNT) / 33f * m_levelManager.ExperienceNeeded(m_curLevel);
+                            var curExperienceAchieved = (m_prevExpBarCount % MAX_EXP_BAR_COUNT) / (float)MAX_EXP_BAR_COUNT * m_levelManager.ExperienceNeeded(m_curLevel);
                             var remainingXP = m_levelManager.ExperienceNeeded(m_curLevel) - curExperienceAchieved;
 
                             _SetRemainingXP(remainingXP);

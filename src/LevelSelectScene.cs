@@ -1188,9 +1188,9 @@ public class LevelSelectScene : Scene
             return;
         }
 
-        // Starts at PANEL_CHANGE_SPEED (10) so that an immunized patient falls through both color
+        // Starts at 10, the status of a healthy part, so that an immunized patient falls through both color
         // branches below and keeps the colors already set.
-        float bodyStatus = PANEL_CHANGE_SPEED;
+        float bodyStatus = 10.0f;
         float yellowStatus = 0.0f;
 
         if (!m_levelManager.isImmunized)

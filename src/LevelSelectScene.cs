@@ -1137,9 +1137,7 @@ public class LevelSelectScene : Scene
         {
             // FindChild returns null for a missing part, and then .gameObject throws before the
             // null return below is reached.
-            GameObject returnObj = m_bodyPanelParentObj.transform.FindChild("BodyPanel/Body/" + bodyPartToAccess).gameObject;
-
-            return returnObj;
+            return m_bodyPanelParentObj.transform.FindChild("BodyPanel/Body/" + bodyPartToAccess).gameObject;
         }
         else
         {
@@ -1155,9 +1153,7 @@ public class LevelSelectScene : Scene
 
             if (accessObj != null)
             {
-                GameObject returnObj = accessObj.transform.FindChild(colorName).gameObject;
-
-                return returnObj;
+                return accessObj.transform.FindChild(colorName).gameObject;
             }
         }
 

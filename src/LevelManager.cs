@@ -133,8 +133,8 @@ public class LevelManager : MonoBehaviour {
             {
                 for (int i = 0; i < enemyList.Count; i++)
                 {
-                    Enemy.EnemyTypes a = enemyList[i];
-                    m_enemiesKilled[a] = enemyKillCount[i];
+                    Enemy.EnemyTypes enemyType = enemyList[i];
+                    m_enemiesKilled[enemyType] = enemyKillCount[i];
                 }
             }
                 
@@ -191,8 +191,8 @@ public class LevelManager : MonoBehaviour {
 
             for(int i = 0 ; i < enemyList.Count ; i++)
             {
-                Enemy.EnemyTypes a = enemyList[i];  
-                enemyKillCount[i] = (m_enemiesKilled[a]);
+                Enemy.EnemyTypes enemyType = enemyList[i];  
+                enemyKillCount[i] = m_enemiesKilled[enemyType];
             }
 
 
@@ -576,8 +576,8 @@ public class LevelManager : MonoBehaviour {
         //normalize everything to max
         for (int i = 0; i < bodyList.Count; i++)
         {
-            BODY a = bodyList[i];
-            m_bodyStatus[a] = 10f;
+            BODY bodyPart = bodyList[i];
+            m_bodyStatus[bodyPart] = 10f;
         }
 
 
@@ -699,11 +699,11 @@ public class LevelManager : MonoBehaviour {
             // 6 or more could never finish once every part is afflicted.
             for (int i = 0; i < maxBodyInfection; i++)
             {
-                BODY a = bodyList[UnityEngine.Random.Range(0, bodyList.Count)];
+                BODY bodyPart = bodyList[UnityEngine.Random.Range(0, bodyList.Count)];
 
                 //afflict only healthy bodies, otherwise pick again
-                if (m_bodyStatus[a] >= SAFE_LEVEL)
-                    m_bodyStatus[a] = UnityEngine.Random.Range(minRange, maxRange);
+                if (m_bodyStatus[bodyPart] >= SAFE_LEVEL)
+                    m_bodyStatus[bodyPart] = UnityEngine.Random.Range(minRange, maxRange);
                 else
                 {
                     i--;
@@ -754,10 +754,10 @@ public class LevelManager : MonoBehaviour {
         List<BODY> bodyList = new List<BODY>(m_bodyStatus.Keys);
         for (int i = 0; i < bodyList.Count; i++)
         {
-            BODY a = bodyList[i];
+            BODY bodyPart = bodyList[i];
 
             //if we see a bad body status, make it false
-            if (m_bodyStatus[a] < SAFE_LEVEL)
+            if (m_bodyStatus[bodyPart] < SAFE_LEVEL)
             {
                 m_isImmunized = false;
                 break;
@@ -790,10 +790,10 @@ public class LevelManager : MonoBehaviour {
 
         for (int i = 0; i < bodyList.Count; i++)
         {
-            BODY a = bodyList[i];
+            BODY bodyPart = bodyList[i];
 
             //if we see a body status above the critical level, make it false
-            if (m_bodyStatus[a] > CRITICAL_LEVEL)
+            if (m_bodyStatus[bodyPart] > CRITICAL_LEVEL)
             {
                 m_isDead = false;
                 break;
@@ -1193,21 +1193,21 @@ private int GetExperienceNeeded(int level)
                 List<Enemy.EnemyTypes> enemyList = new List<Enemy.EnemyTypes>(m_enemyList.Keys);
                 for (int i = 0; i < enemyList.Count; i++)
                 {
-                    Enemy.EnemyTypes a = enemyList[i];
-                    m_enemiesKilled[a] += m_enemyList[a];
+                    Enemy.EnemyTypes enemyType = enemyList[i];
+                    m_enemiesKilled[enemyType] += m_enemyList[enemyType];
                 }
 
                 //all infected parts must degrade due to infection
                 List<BODY> bodyList = new List<BODY>(m_bodyStatus.Keys);
                 for (int i = 0; i < bodyList.Count; i++)
                 {
-                    BODY a = bodyList[i];
-                    if (m_bodyStatus[a] < SAFE_LEVEL)
+                    BODY bodyPart = bodyList[i];
+                    if (m_bodyStatus[bodyPart] < SAFE_LEVEL)
                     {
-                        m_bodyStatus[a] -= m_infectionRate;
-                        if (m_bodyStatus[a] < 0)
+                        m_bodyStatus[bodyPart] -= m_infectionRate;
+                        if (m_bodyStatus[bodyPart] < 0)
                         {
-                            m_bodyStatus[a] = 0f;
+                            m_bodyStatus[bodyPart] = 0f;
                         }
                     }
                 }
@@ -1261,18 +1261,18 @@ private int GetExperienceNeeded(int level)
                 List<BODY> restBodyList = new List<BODY>();
                 for (int i = 0; i < bodyList.Count; i++)
                 {
-                    BODY a = bodyList[i];
-                    if (m_bodyStatus[a] < SAFE_LEVEL)
+                    BODY bodyPart = bodyList[i];
+                    if (m_bodyStatus[bodyPart] < SAFE_LEVEL)
                     {
-                        m_bodyStatus[a] -= m_infectionRate;
-                        if (m_bodyStatus[a] < 0)
+                        m_bodyStatus[bodyPart] -= m_infectionRate;
+                        if (m_bodyStatus[bodyPart] < 0)
                         {
-                            m_bodyStatus[a] = 0f;
+                            m_bodyStatus[bodyPart] = 0f;
                         }
                     }
                     else
                     {
-                        restBodyList.Add(a);
+                        restBodyList.Add(bodyPart);
                     }
                         
                 }
@@ -1291,9 +1291,9 @@ private int GetExperienceNeeded(int level)
                 List<Enemy.EnemyTypes> enemyList = new List<Enemy.EnemyTypes>(m_enemyList.Keys);
                 for (int i = 0; i < enemyList.Count; i++)
                 {
-                    Enemy.EnemyTypes a = enemyList[i];
+                    Enemy.EnemyTypes enemyType = enemyList[i];
                     // Kills are counted as spawned minus surviving.
-                    m_enemiesKilled[a] += (m_enemyList[a] - enemyLeft[a]);
+                    m_enemiesKilled[enemyType] += (m_enemyList[enemyType] - enemyLeft[enemyType]);
                 }
 
                 switch (m_chosenMap)

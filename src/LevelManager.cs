@@ -987,10 +987,10 @@ private int GetExperienceNeeded(int level)
         }
     }
 
-    private void CheckMaxBodyAccomplished(int r)
+    private void CheckMaxBodyAccomplished(int bodyIndex)
     {
-        if(m_bodyAccomplish[r] >= m_maxBodyAccomplished[r])
-            m_maxBodyAccomplished[r] = m_bodyAccomplish[r];
+        if(m_bodyAccomplish[bodyIndex] >= m_maxBodyAccomplished[bodyIndex])
+            m_maxBodyAccomplished[bodyIndex] = m_bodyAccomplish[bodyIndex];
     }
 
     private void CheckMaxWBCSummoned()
@@ -1370,14 +1370,14 @@ private int GetExperienceNeeded(int level)
             m_underdog = flag;
     }
 
-    public void AddConsecWBCSummoned(Queue<int> w)
+    public void AddConsecWBCSummoned(Queue<int> summonedCodes)
     {
         //if the queue is empty, skip
-        if (w.Count > 0)
+        if (summonedCodes.Count > 0)
         {
             // Every summon in the queue is counted. The queue is emptied by this call, so the
             // caller's queue is consumed.
-            m_spawnCount += w.Count;
+            m_spawnCount += summonedCodes.Count;
 
             //check and handle first instance
             int prev = m_lastSummoned;
@@ -1385,13 +1385,13 @@ private int GetExperienceNeeded(int level)
             // with itself and starts a streak.
             if (prev == 0)
             {
-                prev = w.Peek();
+                prev = summonedCodes.Peek();
             }
                 
             int curr;
-            while (w.Count > 0)
+            while (summonedCodes.Count > 0)
             {
-                curr = w.Dequeue();
+                curr = summonedCodes.Dequeue();
                 // The codes 1 to 5 map to neutro, lympho, baso, eos and mono. A code change only
                 // resets the new code's counter, so counters for other types keep their values.
                 // Unknown codes are skipped but still become prev.
@@ -1468,11 +1468,11 @@ private int GetExperienceNeeded(int level)
         }
     }
 
-    public void AddConsecEnemyKilled(Queue<int> e)
+    public void AddConsecEnemyKilled(Queue<int> killedCodes)
     {
 
         //if the queue is empty, skip
-        if (e.Count > 0)
+        if (killedCodes.Count > 0)
         {
 
             //check and handle first instance
@@ -1481,13 +1481,13 @@ private int GetExperienceNeeded(int level)
             // invasion, allergen, parasite and hidden virus.
             if (prev == 0)
             {
-                prev = e.Peek();
+                prev = killedCodes.Peek();
             }
 
             int curr;
-            while (e.Count > 0)
+            while (killedCodes.Count > 0)
             {
-                curr = e.Dequeue();
+                curr = killedCodes.Dequeue();
                 switch (curr)
                 {
                     case 1:

@@ -582,7 +582,7 @@ public class LevelManager : MonoBehaviour {
 
 
         //infection rate grows by half a point every 3 patient levels
-        m_infectionRate = Mathf.Clamp((float)(Math.Ceiling(m_patientLevel / 3.0) * RATE_OF_INCREASE), 0.5f, 3f);
+        m_infectionRate = Mathf.Clamp((float)(Math.Ceiling(m_patientLevel / RATE_LEVEL_CHANGE) * RATE_OF_INCREASE), 0.5f, 3f);
 
         int maxBodyInfection = 0;
         float minRange = 0;
@@ -817,7 +817,7 @@ public class LevelManager : MonoBehaviour {
     private void _UpdateExperience(int exp)
     {
         // At level 20, gains are ignored and only losses apply.
-        if (m_playerLevel < 20 || exp < 0)
+        if (m_playerLevel < MAX_LEVEL || exp < 0)
         {
             m_experienceReceived = exp;
             m_experience += exp;
@@ -833,9 +833,9 @@ public class LevelManager : MonoBehaviour {
 
                 // Reaching 20 pins experience to the level-20 requirement of 25000 and clears the
                 // reported change.
-                if (m_playerLevel == 20)
+                if (m_playerLevel == MAX_LEVEL)
                 {
-                    m_playerLevel = 20;
+                    m_playerLevel = MAX_LEVEL;
                     m_experience = GetExperienceNeeded(m_playerLevel);
                     m_experienceReceived = 0;
                     m_levelChange = 0;
@@ -1366,7 +1366,7 @@ private int GetExperienceNeeded(int level)
     public void RaiseFlagUnderdog(bool flag)
     {
         //check if user is lv 20 or more
-        if (m_playerLevel >= 20)
+        if (m_playerLevel >= MAX_LEVEL)
             m_underdog = flag;
     }
 

@@ -567,7 +567,7 @@ public class LevelManager : MonoBehaviour {
     //body parts get lowered health and the infection rate is computed.
     private void _AcquireNewPatient()
     {
-        //Step 1: Compute body parts afflicted
+        //Compute body parts afflicted
         m_patientLevel = m_playerLevel;
         
         // All six parts are reset to 10 first, which puts every one at or above SAFE_LEVEL before
@@ -714,7 +714,7 @@ public class LevelManager : MonoBehaviour {
 
 
 
-        //Step 2: Now things are set up, label the patient.
+        //Now things are set up, label the patient.
         m_isPatientChosen = true;
         m_isImmunized = false;
         m_isDead = false;
@@ -1976,8 +1976,7 @@ private int GetExperienceNeeded(int level)
         get
         {
             // This can be negative, or 0, at level 20, where experience is pinned to 25000.
-            int needed = (ExperienceNeeded(m_playerLevel) - Experience);
-            return (needed);
+            return (ExperienceNeeded(m_playerLevel) - Experience);
         }
     }
 

@@ -133,8 +133,8 @@ public class LevelManager : MonoBehaviour {
             {
                 for (int i = 0; i < enemyList.Count; i++)
                 {
-                    Enemy.EnemyTypes a = enemyList[i];
-                    m_enemiesKilled[a] = enemyKillCount[i];
+                    Enemy.EnemyTypes enemyType = enemyList[i];
+                    m_enemiesKilled[enemyType] = enemyKillCount[i];
                 }
             }
                 
@@ -191,8 +191,8 @@ public class LevelManager : MonoBehaviour {
 
             for(int i = 0 ; i < enemyList.Count ; i++)
             {
-                Enemy.EnemyTypes a = enemyList[i];  
-                enemyKillCount[i] = (m_enemiesKilled[a]);
+                Enemy.EnemyTypes enemyType = enemyList[i];  
+                enemyKillCount[i] = m_enemiesKilled[enemyType];
             }
 
 
@@ -567,7 +567,7 @@ public class LevelManager : MonoBehaviour {
     //body parts get lowered health and the infection rate is computed.
     private void _AcquireNewPatient()
     {
-        //Step 1: Compute body parts afflicted
+        //Compute body parts afflicted
         m_patientLevel = m_playerLevel;
         
         // All six parts are reset to 10 first, which puts every one at or above SAFE_LEVEL before
@@ -576,13 +576,13 @@ public class LevelManager : MonoBehaviour {
         //normalize everything to max
         for (int i = 0; i < bodyList.Count; i++)
         {
-            BODY a = bodyList[i];
-            m_bodyStatus[a] = 10f;
+            BODY bodyPart = bodyList[i];
+            m_bodyStatus[bodyPart] = 10f;
         }
 
 
         //infection rate grows by half a point every 3 patient levels
-        m_infectionRate = Mathf.Clamp((float)(Math.Ceiling(m_patientLevel / 3.0) * RATE_OF_INCREASE), 0.5f, 3f);
+        m_infectionRate = Mathf.Clamp((float)(Math.Ceiling(m_patientLevel / RATE_LEVEL_CHANGE) * RATE_OF_INCREASE), 0.5f, 3f);
 
         int maxBodyInfection = 0;
         float minRange = 0;
@@ -699,11 +699,11 @@ public class LevelManager : MonoBehaviour {
             // 6 or more could never finish once every part is afflicted.
             for (int i = 0; i < maxBodyInfection; i++)
             {
-                BODY a = bodyList[UnityEngine.Random.Range(0, bodyList.Count)];
+                BODY bodyPart = bodyList[UnityEngine.Random.Range(0, bodyList.Count)];
 
                 //afflict only healthy bodies, otherwise pick again
-                if (m_bodyStatus[a] >= SAFE_LEVEL)
-                    m_bodyStatus[a] = UnityEngine.Random.Range(minRange, maxRange);
+                if (m_bodyStatus[bodyPart] >= SAFE_LEVEL)
+                    m_bodyStatus[bodyPart] = UnityEngine.Random.Range(minRange, maxRange);
                 else
                 {
                     i--;
@@ -714,7 +714,7 @@ public class LevelManager : MonoBehaviour {
 
 
 
-        //Step 2: Now things are set up, label the patient.
+        //Now things are set up, label the patient.
         m_isPatientChosen = true;
         m_isImmunized = false;
         m_isDead = false;
@@ -754,10 +754,10 @@ public class LevelManager : MonoBehaviour {
         List<BODY> bodyList = new List<BODY>(m_bodyStatus.Keys);
         for (int i = 0; i < bodyList.Count; i++)
         {
-            BODY a = bodyList[i];
+            BODY bodyPart = bodyList[i];
 
             //if we see a bad body status, make it false
-            if (m_bodyStatus[a] < SAFE_LEVEL)
+            if (m_bodyStatus[bodyPart] < SAFE_LEVEL)
             {
                 m_isImmunized = false;
                 break;
@@ -790,10 +790,10 @@ public class LevelManager : MonoBehaviour {
 
         for (int i = 0; i < bodyList.Count; i++)
         {
-            BODY a = bodyList[i];
+            BODY bodyPart = bodyList[i];
 
             //if we see a body status above the critical level, make it false
-            if (m_bodyStatus[a] > CRITICAL_LEVEL)
+            if (m_bodyStatus[bodyPart] > CRITICAL_LEVEL)
             {
                 m_isDead = false;
                 break;
@@ -817,7 +817,7 @@ public class LevelManager : MonoBehaviour {
     private void _UpdateExperience(int exp)
     {
         // At level 20, gains are ignored and only losses apply.
-        if (m_playerLevel < 20 || exp < 0)
+        if (m_playerLevel < MAX_LEVEL || exp < 0)
         {
             m_experienceReceived = exp;
             m_experience += exp;
@@ -833,9 +833,9 @@ public class LevelManager : MonoBehaviour {
 
                 // Reaching 20 pins experience to the level-20 requirement of 25000 and clears the
                 // reported change.
-                if (m_playerLevel == 20)
+                if (m_playerLevel == MAX_LEVEL)
                 {
-                    m_playerLevel = 20;
+                    m_playerLevel = MAX_LEVEL;
                     m_experience = GetExperienceNeeded(m_playerLevel);
                     m_experienceReceived = 0;
                     m_levelChange = 0;
@@ -987,10 +987,10 @@ private int GetExperienceNeeded(int level)
         }
     }
 
-    private void CheckMaxBodyAccomplished(int r)
+    private void CheckMaxBodyAccomplished(int bodyIndex)
     {
-        if(m_bodyAccomplish[r] >= m_maxBodyAccomplished[r])
-            m_maxBodyAccomplished[r] = m_bodyAccomplish[r];
+        if(m_bodyAccomplish[bodyIndex] >= m_maxBodyAccomplished[bodyIndex])
+            m_maxBodyAccomplished[bodyIndex] = m_bodyAccomplish[bodyIndex];
     }
 
     private void CheckMaxWBCSummoned()
@@ -1193,21 +1193,21 @@ private int GetExperienceNeeded(int level)
                 List<Enemy.EnemyTypes> enemyList = new List<Enemy.EnemyTypes>(m_enemyList.Keys);
                 for (int i = 0; i < enemyList.Count; i++)
                 {
-                    Enemy.EnemyTypes a = enemyList[i];
-                    m_enemiesKilled[a] += m_enemyList[a];
+                    Enemy.EnemyTypes enemyType = enemyList[i];
+                    m_enemiesKilled[enemyType] += m_enemyList[enemyType];
                 }
 
                 //all infected parts must degrade due to infection
                 List<BODY> bodyList = new List<BODY>(m_bodyStatus.Keys);
                 for (int i = 0; i < bodyList.Count; i++)
                 {
-                    BODY a = bodyList[i];
-                    if (m_bodyStatus[a] < SAFE_LEVEL)
+                    BODY bodyPart = bodyList[i];
+                    if (m_bodyStatus[bodyPart] < SAFE_LEVEL)
                     {
-                        m_bodyStatus[a] -= m_infectionRate;
-                        if (m_bodyStatus[a] < 0)
+                        m_bodyStatus[bodyPart] -= m_infectionRate;
+                        if (m_bodyStatus[bodyPart] < 0)
                         {
-                            m_bodyStatus[a] = 0f;
+                            m_bodyStatus[bodyPart] = 0f;
                         }
                     }
                 }
@@ -1261,18 +1261,18 @@ private int GetExperienceNeeded(int level)
                 List<BODY> restBodyList = new List<BODY>();
                 for (int i = 0; i < bodyList.Count; i++)
                 {
-                    BODY a = bodyList[i];
-                    if (m_bodyStatus[a] < SAFE_LEVEL)
+                    BODY bodyPart = bodyList[i];
+                    if (m_bodyStatus[bodyPart] < SAFE_LEVEL)
                     {
-                        m_bodyStatus[a] -= m_infectionRate;
-                        if (m_bodyStatus[a] < 0)
+                        m_bodyStatus[bodyPart] -= m_infectionRate;
+                        if (m_bodyStatus[bodyPart] < 0)
                         {
-                            m_bodyStatus[a] = 0f;
+                            m_bodyStatus[bodyPart] = 0f;
                         }
                     }
                     else
                     {
-                        restBodyList.Add(a);
+                        restBodyList.Add(bodyPart);
                     }
                         
                 }
@@ -1291,9 +1291,9 @@ private int GetExperienceNeeded(int level)
                 List<Enemy.EnemyTypes> enemyList = new List<Enemy.EnemyTypes>(m_enemyList.Keys);
                 for (int i = 0; i < enemyList.Count; i++)
                 {
-                    Enemy.EnemyTypes a = enemyList[i];
+                    Enemy.EnemyTypes enemyType = enemyList[i];
                     // Kills are counted as spawned minus surviving.
-                    m_enemiesKilled[a] += (m_enemyList[a] - enemyLeft[a]);
+                    m_enemiesKilled[enemyType] += (m_enemyList[enemyType] - enemyLeft[enemyType]);
                 }
 
                 switch (m_chosenMap)
@@ -1366,18 +1366,18 @@ private int GetExperienceNeeded(int level)
     public void RaiseFlagUnderdog(bool flag)
     {
         //check if user is lv 20 or more
-        if (m_playerLevel >= 20)
+        if (m_playerLevel >= MAX_LEVEL)
             m_underdog = flag;
     }
 
-    public void AddConsecWBCSummoned(Queue<int> w)
+    public void AddConsecWBCSummoned(Queue<int> summonedCodes)
     {
         //if the queue is empty, skip
-        if (w.Count > 0)
+        if (summonedCodes.Count > 0)
         {
             // Every summon in the queue is counted. The queue is emptied by this call, so the
             // caller's queue is consumed.
-            m_spawnCount += w.Count;
+            m_spawnCount += summonedCodes.Count;
 
             //check and handle first instance
             int prev = m_lastSummoned;
@@ -1385,13 +1385,13 @@ private int GetExperienceNeeded(int level)
             // with itself and starts a streak.
             if (prev == 0)
             {
-                prev = w.Peek();
+                prev = summonedCodes.Peek();
             }
                 
             int curr;
-            while (w.Count > 0)
+            while (summonedCodes.Count > 0)
             {
-                curr = w.Dequeue();
+                curr = summonedCodes.Dequeue();
                 // The codes 1 to 5 map to neutro, lympho, baso, eos and mono. A code change only
                 // resets the new code's counter, so counters for other types keep their values.
                 // Unknown codes are skipped but still become prev.
@@ -1468,11 +1468,11 @@ private int GetExperienceNeeded(int level)
         }
     }
 
-    public void AddConsecEnemyKilled(Queue<int> e)
+    public void AddConsecEnemyKilled(Queue<int> killedCodes)
     {
 
         //if the queue is empty, skip
-        if (e.Count > 0)
+        if (killedCodes.Count > 0)
         {
 
             //check and handle first instance
@@ -1481,13 +1481,13 @@ private int GetExperienceNeeded(int level)
             // invasion, allergen, parasite and hidden virus.
             if (prev == 0)
             {
-                prev = e.Peek();
+                prev = killedCodes.Peek();
             }
 
             int curr;
-            while (e.Count > 0)
+            while (killedCodes.Count > 0)
             {
-                curr = e.Dequeue();
+                curr = killedCodes.Dequeue();
                 switch (curr)
                 {
                     case 1:
@@ -1976,8 +1976,7 @@ private int GetExperienceNeeded(int level)
         get
         {
             // This can be negative, or 0, at level 20, where experience is pinned to 25000.
-            int needed = (ExperienceNeeded(m_playerLevel) - Experience);
-            return (needed);
+            return (ExperienceNeeded(m_playerLevel) - Experience);
         }
     }
 

@@ -171,7 +171,7 @@ public class AchievementTracker : MonoBehaviour
         _CheckDefeatInactive(LevelManager.Instance.DefeatInactive);
         _CheckDefeatActive(LevelManager.Instance.DefeatActive);
         _CheckTotalEnemiesKilled(LevelManager.Instance.TotalEnemiesKilled);
-        _CheckWBCSpawnedInAllLevel(LevelManager.Instance.WBCSpawnedInALevel);
+        _CheckWBCSpawnedInALevel(LevelManager.Instance.WBCSpawnedInALevel);
         _CheckIsUnderdog(LevelManager.Instance.IsUnderdog);
     }
 
@@ -544,10 +544,9 @@ public class AchievementTracker : MonoBehaviour
     }
 
     /// <summary>
-    /// The counter is read from WBCSpawnedInALevel and compared with SPAWNED_IN_ONE_LEVEL = 100;
-    /// the method name says "AllLevel" but the value passed is the per-level one.
+    /// The counter is read from WBCSpawnedInALevel and compared with SPAWNED_IN_ONE_LEVEL = 100.
     /// </summary>
-    private void _CheckWBCSpawnedInAllLevel(int num)
+    private void _CheckWBCSpawnedInALevel(int num)
     {
         if (num < SPAWNED_IN_ONE_LEVEL) { return; }
         _ReportAchievement(SocialData.Achievement.RapidChemotaxis);

@@ -8,12 +8,11 @@ using UnityEngine;
 public class AchievementTracker : MonoBehaviour
 {
     // Variables to remember seen achievements
-    private bool[] hasReported = new bool[51];
+    private bool[] hasReported = new bool[(int)SocialData.Achievement.Size];
     /// <summary>
-    /// Indexed by the integer value of SocialData.Achievement, so every enum value must stay below
-    /// 51 or the lookup throws IndexOutOfRangeException.
+    /// Indexed by the integer value of SocialData.Achievement, one slot per value before Size.
     /// </summary>
-    private bool[] hasRevealed = new bool[51];
+    private bool[] hasRevealed = new bool[(int)SocialData.Achievement.Size];
 
     // Limitations
     private readonly int EXTRA_ATP_L1   = 1;

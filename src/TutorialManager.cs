@@ -330,8 +330,7 @@ public class TutorialManager :  MonoBehaviour{
 					m_activeWindow.transform.localScale = scale;
 					Vector2 pos = m_activeWindow.transform.position;
 					pos.x = 0.0f;
-					// Uses the MED_SCALE value, 0.8, as a y position.
-					pos.y = MED_SCALE;
+					pos.y = 0.8f;
 					m_activeWindow.transform.position = pos;
 				}
                 m_needsInteraction = false;

@@ -1172,7 +1172,7 @@ public class TitleScene : Scene
             {
                 m_creditsButton.Initialize();
                 m_creditsButton.SetStartDelegate(new TapButton.TapDelegate(_OnCreditsButtonTap));
-                m_creditsButton.SetEndDelegate(new TapButton.TapDelegate(_OnCreditseButtonEnd));
+                m_creditsButton.SetEndDelegate(new TapButton.TapDelegate(_OnCreditsButtonEnd));
             }
         }
     }
@@ -1195,7 +1195,7 @@ public class TitleScene : Scene
         }
     }
 
-    private void _OnCreditseButtonEnd()
+    private void _OnCreditsButtonEnd()
     {
         _ShowCreditsScreen();
     }

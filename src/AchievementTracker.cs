@@ -8,12 +8,11 @@ using UnityEngine;
 public class AchievementTracker : MonoBehaviour
 {
     // Variables to remember seen achievements
-    private bool[] hasReported = new bool[51];
+    private bool[] hasReported = new bool[(int)SocialData.Achievement.Size];
     /// <summary>
-    /// Indexed by the integer value of SocialData.Achievement, so every enum value must stay below
-    /// 51 or the lookup throws IndexOutOfRangeException.
+    /// Indexed by the integer value of SocialData.Achievement, one slot per value before Size.
     /// </summary>
-    private bool[] hasRevealed = new bool[51];
+    private bool[] hasRevealed = new bool[(int)SocialData.Achievement.Size];
 
     // Limitations
     private readonly int EXTRA_ATP_L1   = 1;
@@ -171,7 +170,7 @@ public class AchievementTracker : MonoBehaviour
         _CheckDefeatInactive(LevelManager.Instance.DefeatInactive);
         _CheckDefeatActive(LevelManager.Instance.DefeatActive);
         _CheckTotalEnemiesKilled(LevelManager.Instance.TotalEnemiesKilled);
-        _CheckWBCSpawnedInAllLevel(LevelManager.Instance.WBCSpawnedInALevel);
+        _CheckWBCSpawnedInALevel(LevelManager.Instance.WBCSpawnedInALevel);
         _CheckIsUnderdog(LevelManager.Instance.IsUnderdog);
     }
 
@@ -544,10 +543,9 @@ public class AchievementTracker : MonoBehaviour
     }
 
     /// <summary>
-    /// The counter is read from WBCSpawnedInALevel and compared with SPAWNED_IN_ONE_LEVEL = 100;
-    /// the method name says "AllLevel" but the value passed is the per-level one.
+    /// The counter is read from WBCSpawnedInALevel and compared with SPAWNED_IN_ONE_LEVEL = 100.
     /// </summary>
-    private void _CheckWBCSpawnedInAllLevel(int num)
+    private void _CheckWBCSpawnedInALevel(int num)
     {
         if (num < SPAWNED_IN_ONE_LEVEL) { return; }
         _ReportAchievement(SocialData.Achievement.RapidChemotaxis);

@@ -22,16 +22,16 @@ public class EnemyManager : MonoBehaviour
 		s_enemyManager = this;
 	}
 
-	private const string CELL_PREFFAB_PATH 		= "Graphics/Game/Enemies/Enemy Cell";
-	private const string ALLERGEN_PREFAB_PATH 	= "Graphics/Game/Enemies/ALLERGEN";
-	private const string BACTERIA_PREFAB_PATH 	= "Graphics/Game/Enemies/STREP";
-	private const string VIRUS_PREFAB_PATH 		= "Graphics/Game/Enemies/VIRUS";
-	private const string PARASITE_PREFAB_PATH 	= "Graphics/Game/Enemies/RINGWORM";
-	private const string INVASION_PREFAB_PATH 	= "Graphics/Game/Enemies/INVASION";
+	private const string CELL_PREFAB_PATH 		= "Graphics/Game/Enemies/Enemy Cell";
+	private const string ALLERGEN_SPRITE_PATH 	= "Graphics/Game/Enemies/ALLERGEN";
+	private const string BACTERIA_SPRITE_PATH 	= "Graphics/Game/Enemies/STREP";
+	private const string VIRUS_SPRITE_PATH 		= "Graphics/Game/Enemies/VIRUS";
+	private const string PARASITE_SPRITE_PATH 	= "Graphics/Game/Enemies/RINGWORM";
+	private const string INVASION_SPRITE_PATH 	= "Graphics/Game/Enemies/INVASION";
 
     private List<GameObject> m_enemyList;
     private Dictionary<Enemy.EnemyTypes, int> m_enemyCounts;
-    private GameObject m_cellPrefabInstance;
+    private GameObject m_cellPrefab;
     private Dictionary<Enemy.EnemyTypes, Sprite> m_spriteDictionary;
     /// <summary>
     /// Requires Initialize to have run first; before that the list is null and this property
@@ -64,13 +64,13 @@ public class EnemyManager : MonoBehaviour
 	private void _InitializePrefabs () {
         m_spriteDictionary = new Dictionary<Enemy.EnemyTypes, Sprite>();
 
-        m_spriteDictionary.Add(Enemy.EnemyTypes.ALLERGEN, Resources.Load<Sprite>(ALLERGEN_PREFAB_PATH));
-        m_spriteDictionary.Add(Enemy.EnemyTypes.BACTERIA, Resources.Load<Sprite>(BACTERIA_PREFAB_PATH));
-        m_spriteDictionary.Add(Enemy.EnemyTypes.HIDDEN_VIRUS, Resources.Load<Sprite>(VIRUS_PREFAB_PATH));
-        m_spriteDictionary.Add(Enemy.EnemyTypes.INVASION, Resources.Load<Sprite>(INVASION_PREFAB_PATH));
-        m_spriteDictionary.Add(Enemy.EnemyTypes.PARASITE, Resources.Load<Sprite>(PARASITE_PREFAB_PATH));
+        m_spriteDictionary.Add(Enemy.EnemyTypes.ALLERGEN, Resources.Load<Sprite>(ALLERGEN_SPRITE_PATH));
+        m_spriteDictionary.Add(Enemy.EnemyTypes.BACTERIA, Resources.Load<Sprite>(BACTERIA_SPRITE_PATH));
+        m_spriteDictionary.Add(Enemy.EnemyTypes.HIDDEN_VIRUS, Resources.Load<Sprite>(VIRUS_SPRITE_PATH));
+        m_spriteDictionary.Add(Enemy.EnemyTypes.INVASION, Resources.Load<Sprite>(INVASION_SPRITE_PATH));
+        m_spriteDictionary.Add(Enemy.EnemyTypes.PARASITE, Resources.Load<Sprite>(PARASITE_SPRITE_PATH));
 
-		m_cellPrefabInstance = Resources.Load<GameObject>( CELL_PREFFAB_PATH );
+		m_cellPrefab = Resources.Load<GameObject>( CELL_PREFAB_PATH );
 	}
 
 	/// <summary>
@@ -132,9 +132,9 @@ public class EnemyManager : MonoBehaviour
     /// </summary>
     public void SpawnEnemy( List<Vertex> vertList, Enemy.EnemyTypes enemyType )
     {
-        if ( m_cellPrefabInstance != null )
+        if ( m_cellPrefab != null )
         {
-            GameObject newCell = Instantiate( m_cellPrefabInstance ) as GameObject;
+            GameObject newCell = Instantiate( m_cellPrefab ) as GameObject;
 
             if ( newCell != null )
             {
@@ -142,7 +142,7 @@ public class EnemyManager : MonoBehaviour
 
                 if ( Camera.main != null )
                 {
-                    Vector3 halfScreenPos = Camera.main.ScreenToWorldPoint( new Vector3( ( ( float )Screen.width * 0.5f ), ( ( float )Screen.height * 0.5f ), 0.0f ) );
+                    Vector3 halfScreenPos = Camera.main.ScreenToWorldPoint( new Vector3( ( Screen.width * 0.5f ), ( Screen.height * 0.5f ), 0.0f ) );
 
                     Enemy.SpawnSide sideSpawned = Enemy.SpawnSide.NONE;
                     Vector3 potentialEnemyPos = vertList[ 0 ].GetWorldPos();
@@ -250,7 +250,7 @@ public class EnemyManager : MonoBehaviour
 	/// </summary>
 	public bool IsFinishedInitializing()
 	{
-		if ( m_cellPrefabInstance == null )
+		if ( m_cellPrefab == null )
 		{
 			return false;
 		}

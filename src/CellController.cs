@@ -225,10 +225,10 @@ public class CellController : MonoBehaviour {
         newTapButton.Initialize();
         // The tap starts the same handler used for selection, so tapping the active cell deselects
         // it and tapping any other cell selects it.
-        newTapButton.SetStartDelegate(_OnTapEnd);
+        newTapButton.SetStartDelegate(_OnTap);
 
         // Start off as the active cell from the get-go.
-        _OnTapEnd();
+        _OnTap();
     }
 
     private void _InitializeIndicator() {
@@ -242,7 +242,7 @@ public class CellController : MonoBehaviour {
         }
     }
 
-    private void _OnTapEnd() {
+    private void _OnTap() {
         if (HasActiveCell && s_activeCell == this) {
             // Deselecting is blocked while zoom-out is disabled or the game is not running, so the
             // cell stays selected.

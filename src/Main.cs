@@ -466,7 +466,7 @@ public class Main : MonoBehaviour
 			
 			if(m_timeCount >= FRAME_CHECK_INTERVAL)
 			{
-				float nowFPS = (float)m_frameCount / FRAME_CHECK_INTERVAL;
+				float nowFPS = m_frameCount / FRAME_CHECK_INTERVAL;
 				m_aveFPS = (m_aveFPS + nowFPS) * 0.5F;
 				
 				m_frameCount = 0;

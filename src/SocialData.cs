@@ -232,26 +232,26 @@ public class SocialData
     public static string FromKey(string key)
     {
         // Enum.GetValues returns an array typed to the enum, so the cast succeeds.
-        Leaderboard[] values = System.Enum.GetValues(typeof(Leaderboard)) as Leaderboard[];
-        foreach (var v in values)
+        Leaderboard[] leaderboards = System.Enum.GetValues(typeof(Leaderboard)) as Leaderboard[];
+        foreach (var v in leaderboards)
         {
-            string temp = ToKey(v);
+            string leaderboardKey = ToKey(v);
             // ToKey never returns null for leaderboards, so Equals is called on a real string
             // here; a null key simply fails to match.
-            if (temp.Equals(key))
+            if (leaderboardKey.Equals(key))
             {
                 return v.ToString();
             }
         }
 
-        Achievement[] values2 = System.Enum.GetValues(typeof(Achievement)) as Achievement[];
+        Achievement[] achievements = System.Enum.GetValues(typeof(Achievement)) as Achievement[];
 
-        foreach (var v in values2)
+        foreach (var v in achievements)
         {
             {
-                string temp = ToKey(v);
+                string achievementKey = ToKey(v);
                 // The null check is needed because Size and unmapped values give a null key.
-                if (temp != null && temp.Equals(key))
+                if (achievementKey != null && achievementKey.Equals(key))
                 {
                     return v.ToString();
                 }

@@ -183,11 +183,11 @@ public class SplashScene : Scene
 
 	private GameObject _InstantiatePrefab(string path)
 	{
-		GameObject obj = Resources.Load(path) as GameObject;
+		GameObject prefab = Resources.Load(path) as GameObject;
 
-		if(obj != null)
+		if(prefab != null)
 		{
-			return Object.Instantiate(obj) as GameObject;
+			return Object.Instantiate(prefab) as GameObject;
 		}
 		
 		return null;

@@ -18,9 +18,9 @@ public class ResourceLib
         //Add a new manager component
         if (managerObj != null)
         {
-            Component C = managerObj.AddComponent<T>();
+            Component manager = managerObj.AddComponent<T>();
 
-            if (C == null)
+            if (manager == null)
                 return false;
         }
 

@@ -113,8 +113,7 @@ public class SoundBase : MonoBehaviour
         // Loads twice; the first load only checks that the prefab exists.
         if (Resources.Load(AUDIO_PREFAB_PATH + prefabName) as GameObject != null)
         {
-            GameObject returnObject = Resources.Load(AUDIO_PREFAB_PATH + prefabName) as GameObject;
-            return returnObject;
+            return Resources.Load(AUDIO_PREFAB_PATH + prefabName) as GameObject;
         }
         else
         {

@@ -17,8 +17,7 @@ public class EncryptionLib
 
     static private System.Collections.BitArray XOR(System.Collections.BitArray a, System.Collections.BitArray b)
     {
-        System.Collections.BitArray c = a.Xor(b);
-        return c;
+        return a.Xor(b);
     }
 
     static private System.Collections.BitArray ExpandKey(System.Collections.BitArray key, int length)

@@ -13,7 +13,7 @@ public class PlayerManager : MonoBehaviour {
 	private const float HALF_HEIGHT = 3.9005f;
 	private const float HALF_WIDTH = 0.57f;
 
-    private const string CELL_PREFFAB_PATH = "InGame/Cell";
+    private const string CELL_PREFAB_PATH = "InGame/Cell";
 
     //STORE ALL SPRITE TYPES A CELL CAN HAVE
     private const string NEUTRO_SPRITE_PATH = "Graphics/Game/Character/NEUTRO";
@@ -76,7 +76,7 @@ public class PlayerManager : MonoBehaviour {
     private GameSoundManager m_soundManager = null;
 
     //THIS 'PREFAB' IS USED WHEN CREATING A CELL
-    private GameObject m_cellPrefabInstance = null;
+    private GameObject m_cellPrefab = null;
 
     //KEEPS TRACK OF ALL CELLS THAT HAS BEEN CREATED
     private List<GameObject> m_cellList = null;
@@ -357,7 +357,7 @@ public class PlayerManager : MonoBehaviour {
     }
 
     public bool IsFinishedInitializing() {
-        if (m_cellPrefabInstance == null) { return false; }
+        if (m_cellPrefab == null) { return false; }
         if (m_enemyRoot == null || m_cellRoot == null) { return false; }
         // Zero energy is treated as not yet loaded, so a level starting with 0 energy never
         // reports ready.
@@ -401,15 +401,15 @@ public class PlayerManager : MonoBehaviour {
         m_spriteDictionary.Add(CellController.CellTypes.LYMPHO, Resources.Load<Sprite>(LYMPHO_SPRITE_PATH));
         m_spriteDictionary.Add(CellController.CellTypes.MONO, Resources.Load<Sprite>(MONO_SPRITE_PATH));
         m_spriteDictionary.Add(CellController.CellTypes.NEUTRO, Resources.Load<Sprite>(NEUTRO_SPRITE_PATH));
-        m_cellPrefabInstance = Resources.Load<GameObject>(CELL_PREFFAB_PATH);
+        m_cellPrefab = Resources.Load<GameObject>(CELL_PREFAB_PATH);
 
         m_cellList = new List<GameObject>();
     }
 
     //CREATE THE CELL USING THE CELL PREFAB
     private void _CreateCell(Vector2 cellPosition, CellController.CellTypes cellType) {
-        if(m_cellPrefabInstance != null) {
-			GameObject cellInstance = Instantiate(m_cellPrefabInstance) as GameObject;
+        if(m_cellPrefab != null) {
+			GameObject cellInstance = Instantiate(m_cellPrefab) as GameObject;
             if(cellInstance != null) {
                 cellInstance.transform.position = cellPosition;
                 cellInstance.name = cellType.ToString();
